@@ -1,0 +1,345 @@
+using System;
+using System.Collections.Generic;
+using TenByEightUI;
+using Sce.PlayStation.HighLevel.GameEngine2D;
+using Sce.PlayStation.Core;
+using Sce.PlayStation.HighLevel.GameEngine2D.Base;
+using Sce.PlayStation.HighLevel.UI;
+
+namespace TenByEight
+{
+	/// <summary>
+	/// Score panel. It accumulates the pending match score, applies the edge and star multipliers,
+	/// commits it to the total, and shows unlock dialogs.
+	/// </summary>
+	public class ScoreBoard : Node
+	{
+		private uint score;
+		public uint Score {
+			// Adds the board's previous score. RawScore excludes it.
+			get { return score + Game.Instance.Board.PreviousScore; }
+		}
+		
+		public uint RawScore {
+			get { return score; }
+		}
+		
+		private uint rollingScore;
+		private uint tempScore;
+		
+		private uint talliedTiles;
+		private uint talliedStars;
+		private float[] starBonus;
+		
+		private uint[] tileValue; 
+		private uint additionalTileValue;
+		
+		private List<uint> mascotPrices;
+		uint previousTotalScore;
+		
+		private int[] edgeTiles;
+		private float starMultiplier;
+		private float edgeMultiplier;
+		
+		private float MatchScoreDisplayTime = 1.3f;
+		
+		private float scoreTimer;
+		
+		private ScoreBoardOverlay scoreOverlay;
+		
+		private TBESpriteTile endlessBoard;
+		private TBESpriteTile timedBoard;
+		private TBESpriteTile zenBoard;
+		
+		public ScoreBoard ()
+		{
+			// Indexed per star count. These values are not referenced in the code here.
+			starBonus = new float[25] {
+				// star bonus values
+				2, 4, 6, 8, 10,
+				11, 12, 12.5f, 13, 13.5f, 14, 14.5f, 15, 15.5f, 16, 16.5f, 17, 17.5f, 18, 18.5f, 19, 19.5f, 20, 20.5f, 21
+			};
+			
+			// Per-tile score table indexed by count, with additionalTileValue beyond it. These
+			// values are not referenced in the code here.
+			tileValue = new uint[13] {
+				// tile scores
+				0, 0, 1, 8, 16, 32, 64, 108, 128, 148, 178, 208, 256
+			};
+			
+			additionalTileValue = 32;
+			
+			// Mascot unlock thresholds against the lifetime total. The two zero entries can never
+			// be crossed, because the uint total is never below zero.
+			List<uint> prices = new List<uint>();
+			prices.Add(0);
+			prices.Add(0);
+			prices.Add(1000);
+			prices.Add(10000);
+			prices.Add(30000);
+			prices.Add(50000);
+			prices.Add(75000);
+			prices.Add(100000);
+			prices.Add(150000);
+			prices.Add(250000);
+			prices.Add(350000);
+			prices.Add(1000000);
+			prices.Add(1500000);
+			
+			mascotPrices = prices;
+			
+			Name = "Score Board";
+			
+			scoreOverlay = new ScoreBoardOverlay();
+			
+			endlessBoard = Support.SpriteFromFile("/Application/assets/images/frameEndless.png");
+			endlessBoard.Name = "Endless Frame";
+			endlessBoard.Position = new Vector2(672.0f, -5.0f);
+			AddChild(endlessBoard);
+			
+			timedBoard = Support.SpriteFromFile("/Application/assets/images/scoreboard.png");
+			timedBoard.Position = new Vector2(672.0f, -5.0f);
+			AddChild(timedBoard);
+			
+			zenBoard = Support.SpriteFromFile("/Application/assets/images/frameZen.png");
+			zenBoard.Position = new Vector2(672.0f, -5.0f);
+			AddChild(zenBoard);
+			
+			score = 0;
+			rollingScore = 0;
+			scoreTimer = 0;
+			
+			edgeTiles = new int[4];
+			
+			ResetTemp();
+		}
+		
+		public void Refresh()
+		{
+			score = 0;
+			rollingScore = 0;
+			
+			UpdateScore();
+			UpdateTotalTiles();
+			UpdateActions();
+			
+			ResetTemp();
+			
+			// Lifetime total from saved stats, or 0 when no stats exist. It is used to detect
+			// unlock thresholds.
+			ProfileSaveData zenStats = DataManager.LoadStats();
+			if (zenStats != null)
+			{
+				previousTotalScore = (uint)zenStats.totalScore;
+			}
+			else
+			{
+				previousTotalScore = 0;
+			}
+		}
+		
+		public void ResetTemp()
+		{
+			tempScore = 0;
+			
+			talliedTiles = 0;
+			talliedStars = 0;
+			starMultiplier = 0;
+			edgeMultiplier = 0;
+			
+			for (int i = 0; i < edgeTiles.Length; i++)
+			{
+				edgeTiles[i] = 0;
+			}
+		}
+		
+		public void HideUI()
+		{
+			scoreOverlay.Visible = false;
+			Mascot.Instance.Visible = false;
+			endlessBoard.Visible = false;
+			timedBoard.Visible = false;
+			zenBoard.Visible = false;
+		}
+		
+		public void AddBonus(uint bonusPoints)
+		{
+			tempScore += bonusPoints;
+		}
+		
+		public void AddCurrentToTotal()
+		{
+			Game.Instance.Board.CheckStarsRecord(talliedStars);
+			
+			// The multipliers add rather than multiply, and zero means no bonus. For example, edge
+			// 4 plus star 0 turns 150 into 600.
+			float mult = edgeMultiplier + starMultiplier;
+			if (mult.Equals(0f))
+				mult = 1f;
+			
+			tempScore = (uint)System.Math.Floor((float)tempScore * mult);
+			
+			if (tempScore != 0)
+			{
+				scoreTimer = MatchScoreDisplayTime;
+				
+				scoreOverlay.TempScoreLabelText = "+" + tempScore.ToString();
+			}
+			
+			if (talliedTiles > 30)
+			{
+				Mascot.Instance.ChangeMood(2, 3, false);
+			}
+			else
+			{
+				Mascot.Instance.ChangeMood(2, 1, false);
+			}
+			
+			bool newCharDialog = false;
+			if (Game.Instance.Board.GameMode != 1)
+			{
+				foreach (uint price in mascotPrices)
+				{
+					// Fires only when this match crosses a price. A match crossing several prices
+					// still shows one dialog.
+					if (score + previousTotalScore < price && score + previousTotalScore + tempScore >= price)
+					{
+						newCharDialog = true;
+					}
+				}
+			}
+			
+			if (newCharDialog)
+			{
+				NewCharacterDialog NCDialog = new NewCharacterDialog();
+				
+				// The board stays locked for the 3 seconds the dialog is shown.
+				Sequence seq = new Sequence();
+				seq.Add(new CallFunc(Game.Instance.Board.LockBoard));
+				seq.Add(new CallFunc(NCDialog.Show));
+		        seq.Add(new DelayTime(3.0f));
+				seq.Add(new CallFunc(NCDialog.Hide));
+				seq.Add(new CallFunc(Game.Instance.Board.UnlockBoard));
+				RunAction(seq);
+			}
+			
+			// The commit happens after the threshold check, which needs the score as it stood
+			// before this match.
+			score += tempScore;
+			UpdateScore();
+			ResetTemp();
+			UpdateTempScore();
+		}
+		
+		public void UpdateTempScore()
+		{
+			if(tempScore != 0)
+			{
+  				scoreOverlay.TempScoreLabelText = "+" + tempScore.ToString();
+				scoreOverlay.TempScore.Visible = true;
+			}
+	
+			float mult = starMultiplier + edgeMultiplier;
+			if (mult.Equals(0f))
+				mult = 1f;
+				
+			if (mult > 1f) {
+				scoreOverlay.MultiplierLabelText = mult.ToString() + "x";
+				scoreOverlay.Multiplier.Visible = true;
+			}
+			else
+			{
+				scoreOverlay.MultiplierLabelText = "";
+				scoreOverlay.Multiplier.Visible = false;
+			}
+		}
+		
+		public void UpdateScore()
+		{
+			uint actualScore = rollingScore + Game.Instance.Board.PreviousScore;
+			scoreOverlay.ScoreLabelText = actualScore.ToString();
+		}
+		
+		public void UpdateTimer(float time, bool frozen)
+		{
+			int currTime = (int)System.Math.Floor(time);
+			if (currTime < 0)
+				currTime = 0;
+			
+			scoreOverlay.TimerLabelText = currTime.ToString();
+			
+			if (!frozen)
+			{
+				scoreOverlay.UnfreezeClock();
+			}
+			else
+			{
+				scoreOverlay.FreezeClock();
+			}
+		}
+		
+		public void UpdateActions()
+		{
+			scoreOverlay.ActionsLabelText = Game.Instance.Board.ClearActions.ToString();
+		}
+		
+		public void UpdateTotalTiles()
+		{
+			scoreOverlay.TilesLabelText = Game.Instance.Board.TilesCleared.ToString();
+		}
+		
+		/// <summary>
+		/// Edges 0 and 1 and edges 2 and 3 pair up. The first tile completing a pair sets 4x or 3x,
+		/// or 7x if both pairs are touched. Later tiles on an edge change nothing, and atPosition
+		/// is unused.
+		/// </summary>
+		public void TouchedEdge(int edge, Vector2 atPosition)
+		{
+			int count;
+			
+			switch (edge)
+			{
+			case 0:
+				count = ++edgeTiles[0];
+				if (count == 1 && edgeTiles[1] > 0)
+				{
+					if (edgeTiles[2] > 0 && edgeTiles[3] > 0)
+						edgeMultiplier = 7f;
+					else
+						edgeMultiplier = 4f;
+				}
+				break;
+			case 1:
+				count = ++edgeTiles[1];
+				if (count == 1 && edgeTiles[0] > 0)
+				{
+					if (edgeTiles[2] > 0 && edgeTiles[3] > 0)
+						edgeMultiplier = 7f;
+					else
+						edgeMultiplier = 4f;
+				}
+				break;
+			case 2:
+				count = ++edgeTiles[2];
+				if (count == 1 && edgeTiles[3] > 0)
+				{
+					if (edgeTiles[0] > 0 && edgeTiles[1] > 0)
+						edgeMultiplier = 7f;
+					else
+						edgeMultiplier = 3f;
+				}
+				break;
+			case 3:
+				count = ++edgeTiles[3];
+				if (count == 1 && edgeTiles[2] > 0)
+				{
+					if (edgeTiles[0] > 0 && edgeTiles[1] > 0)
+						edgeMultiplier = 7f;
+					else
+						edgeMultiplier = 3f;
+				}
+				break;
+			}
+		}
+	}
+}

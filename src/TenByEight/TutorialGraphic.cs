@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using Sce.PlayStation.Core.Graphics;
+using Sce.PlayStation.HighLevel.GameEngine2D;
+using Sce.PlayStation.HighLevel.GameEngine2D.Base;
+
+
+namespace TenByEight
+{
+	public class TutorialGraphic : Node
+	{
+		float frameLength = 0.0f ;
+		float frameTime = 0.0f ;
+		int frame = 0 ;
+
+		List<TBESpriteTile> frames ;
+		
+		/// <summary>
+		/// Advances at most one frame per call, so a dt longer than frameLength carries the excess
+		/// into later ticks instead of skipping frames.
+		/// </summary>
+		public void Tick(float dt)
+		{
+			frameTime += dt;
+			if (frameTime > frameLength)
+			{
+				frameTime -= frameLength;
+				// Wraps back to the first frame after the last, so the animation loops.
+				if (++frame < frames.Count) {} 
+				else
+				{
+					frame = 0;
+				}
+				for(int i = 0; i < frames.Count; i++)
+				{
+					if (i == frame)
+					{
+						frames[i].Visible = true;
+					}
+					else
+					{
+						frames[i].Visible = false;
+					}
+				}
+				
+			}
+		}
+		
+		/// <summary>
+		/// Disposes each frame's texture before detaching the children; the instance holds no
+		/// frames afterwards.
+		/// </summary>
+		public void Clean()
+		{
+			foreach(TBESpriteTile frame in frames)
+			{
+				frame.TextureInfo.Dispose();
+			}
+			
+			RemoveAllChildren(true);
+			frames.Clear();
+		}
+	}
+}
