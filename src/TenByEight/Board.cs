@@ -6,7 +6,7 @@ using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 
 namespace TenByEight
 {
-	using Support;
+	using static TenByEight.Support;
 
 	public partial class Board : Node
 	{
@@ -119,13 +119,133 @@ namespace TenByEight
 		private int maxExplosions;
 		private int maxLasers;
 
+		/// <summary>
+		/// Builds the 10x8 board of empty tiles, the cursor, the scoreboard and the effect pools.
+		/// The board starts disabled: it takes no input until Refresh starts a round.
+		/// </summary>
+		public Board()
+		{
+			Name = "Board";
+			boardSize = new Vector2i(10, 8);
+			tilesOffset = new Vector2(12.0f, 12.0f);
+			mascotPrices = new List<uint> { 0, 0, 1000, 10000, 30000, 50000, 75000, 100000, 150000, 250000, 350000, 1000000, 1500000 };
+			tilesUntilLvlUp = 80;
+			dangerProbabilityIncrement = 0.01;
+			maxDangerProbability = 0.2;
+			unpauseTag = 1;
+			tileActionTag = 2;
+			maxExplosions = 80;
+			maxLasers = 10;
+			superclearQueue = new Queue<int>();
+			currentSequence = new TileSequence();
+
+			tiles = new List<Tile>();
+			for (int i = 0; i < boardSize.X * boardSize.Y; i++)
+			{
+				Tile tile = new Tile();
+				Vector2i coordinates = GetCoordinatesFromIndex(i);
+				tile.Position = GetPositionAtCoordinates(coordinates.X, coordinates.Y);
+				tiles.Add(tile);
+				AddChild(tile);
+			}
+
+			explosionTBESpriteList = Support.TiledTBESpriteListFromFile("/Application/assets/images/explosion.png", 5, 1);
+			laserTBESpriteList = Support.TiledTBESpriteListFromFile("/Application/assets/images/laser.png", 5, 1);
+			explosions = new List<TBESpriteTile>();
+			lasers = new List<TBESpriteTile>();
+			for (int i = 0; i < maxExplosions; i++)
+			{
+				ExplosionEffect explosion = new ExplosionEffect(20.0f);
+				explosions.Add(explosion);
+				explosionTBESpriteList.AddChild(explosion);
+			}
+			for (int i = 0; i < maxLasers; i++)
+			{
+				ExplosionEffect laser = new ExplosionEffect(10.0f);
+				lasers.Add(laser);
+				laserTBESpriteList.AddChild(laser);
+			}
+			AddChild(explosionTBESpriteList);
+			AddChild(laserTBESpriteList);
+
+			cursor = new Cursor();
+			AddChild(cursor);
+
+			scoreBoard = new ScoreBoard();
+			AddChild(scoreBoard);
+
+			DisableBoard();
+		}
+
+		/// <summary>
+		/// Starts a round in the current mode: the counters, the lock and the sequence start
+		/// afresh, and every tile goes back to its cell empty, so the refill drops a new board in
+		/// from above. Endless mode then resumes a saved game if there is one.
+		/// </summary>
+		public void Refresh()
+		{
+			gameOver = false;
+			firstUnlock = true;
+			inputLocked = 0;
+			roundTime = 0.0f;
+			freezeTimer = 0.0f;
+			touchLength = 0.0f;
+			circlesCleared = crossesCleared = squaresCleared = trianglesCleared = 0;
+			longestChain = starsCleared = stonesDestroyed = starsGenerated = mostStarsInChain = 0;
+			twentyChains = fiftyChains = sixtyChains = eightyChains = 0;
+			clearActions = tilesCleared = 0;
+			previousScore = previousClearActions = previousTilesCleared = 0;
+			tilesUntilLvlUp = 80;
+			superclearQueue.Clear();
+			currentSequence.Cancel();
+			StopActionByTag(tileActionTag);
+
+			for (int i = 0; i < tiles.Count; i++)
+			{
+				Vector2i coordinates = GetCoordinatesFromIndex(i);
+				tiles[i].StopAllActions();
+				tiles[i].Rotation = 0.0f;
+				tiles[i].Position = GetPositionAtCoordinates(coordinates.X, coordinates.Y);
+				tiles[i].SetType(-1);
+			}
+			RefillBoard();
+
+			scoreBoard.Refresh();
+			Mascot.Instance.DefaultMood();
+			RestoreEndlessGame();
+		}
+
+		//Only the four orthogonal neighbours are adjacent, so a path closes off every diagonal.
+		public bool TilesAreAdjacent(Tile a, Tile b)
+		{
+			Vector2i coordinatesA = GetCoordinatesOfTile(a);
+			Vector2i coordinatesB = GetCoordinatesOfTile(b);
+			return System.Math.Abs(coordinatesA.X - coordinatesB.X) + System.Math.Abs(coordinatesA.Y - coordinatesB.Y) == 1;
+		}
+
+		/// <summary>
+		/// Swaps two tiles, cells and sprites, only when that leaves one of them in a match of
+		/// three. Returns whether they swapped.
+		/// </summary>
+		public bool SwapTiles(Tile a, Tile b)
+		{
+			if (!WillSwapMakeMatch(a, b))
+				return false;
+
+			Vector2 positionA = a.Position;
+			SwapTileIndices(a, b);
+			a.MoveTo(b.Position, 0.1f);
+			b.MoveTo(positionA, 0.1f);
+			SoundSystem.Instance.Play("swap.wav");
+			return true;
+		}
+
 		public void SaveEndlessGame()
 		{
 			int[] tileTypes = new int[80];
 
-			// The loop stops at tiles.Count - 1, so the last tile is neither saved nor restored.
 			// The array is fixed at 80 entries, which assumes a board of 80 tiles at most.
-			for (int i = 0; i < tiles.Count - 1; i++)
+			for (int i = 0; i < tiles.Count; i++)
 			{
 				tileTypes[i] = tiles[i].Type;
 			}
@@ -148,7 +268,7 @@ namespace TenByEight
 
 			Console.WriteLine("Loading saved game . . .");
 
-			for (int i = 0; i < tiles.Count-1; i++)
+			for (int i = 0; i < tiles.Count; i++)
 			{
 				tiles[i].SetType(save.tiles[i]);
 			}
@@ -1062,6 +1182,14 @@ namespace TenByEight
 			//currently just gave up
 			if (!found)
 				Console.WriteLine("Reached explosion effect cap");
+		}
+
+		//Like ExplodeTile, from the laser pool.
+		public void LaserExplodeTile(Tile tile)
+		{
+			ExplosionEffect laser = (ExplosionEffect)lasers.Find(l => ((ExplosionEffect)l).Ready());
+			if (laser != null)
+				laser.ExplodeOnTile(tile);
 		}
 
 		public void ClearTiles(List<Tile> tiles)

@@ -103,8 +103,8 @@ namespace TenByEight
 								Vector2 targetLocation = Game.Instance.Board.GetPositionAtCoordinates((int)coordinates.X, (int)coordinates.Y);
 							
 								MoveTo move = new MoveTo(targetLocation, moveDuration);
-								move.Set = delegate(Vector2 t) { this.Position = t; };
-								move.Get = delegate() { return this.Position; };
+								move.Set = delegate(Node target, Vector2 t) { target.Position = t; };
+								move.Get = delegate(Node target) { return target.Position; };
  
 								RunAction(move);
 						}
@@ -129,6 +129,16 @@ namespace TenByEight
 				{
 						success = MoveOneSpace(direction);
 				}
+			}
+	
+			/// <summary>
+			/// Brings the hidden cursor back onto the board at the cell it last stood on; the
+			/// d-pad press that wakes it does not move it.
+			/// </summary>
+			public void Show(Vector2 direction)
+			{
+				Position = Game.Instance.Board.GetPositionAtCoordinates((int)coordinates.X, (int)coordinates.Y);
+				this.cursorSprite.Visible = true;
 			}
 	
 			public void Hide()

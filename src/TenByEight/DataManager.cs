@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Sce.PlayStation.Core;
-using Support;
 
 namespace TenByEight
 {

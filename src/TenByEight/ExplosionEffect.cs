@@ -41,6 +41,19 @@ namespace TenByEight
 			}
 		}
 
+		/// <summary>
+		/// Plays the effect from its first frame over the tile, at the tile's size.
+		/// </summary>
+		public void ExplodeOnTile(Tile tile)
+		{
+			Position = tile.Position;
+			Quad.S = tile.Sprite.Quad.S;
+			frame = 0;
+			frameTime = 0;
+			TileIndex2D.X = 0;
+			Visible = true;
+		}
+
 		/**
 		 * \brief Checks and returns true if this spriteTile is ready to explode.
 		 */

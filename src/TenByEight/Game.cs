@@ -10,7 +10,8 @@ using TenByEightUI;
 
 using Sce.PlayStation.HighLevel.UI;
 
-using Support;
+using static TenByEight.Support;
+using Scene = Sce.PlayStation.HighLevel.GameEngine2D.Scene;
 
 namespace TenByEight
 {

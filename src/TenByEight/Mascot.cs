@@ -59,6 +59,28 @@ namespace TenByEight
 
 		}
 
+		/// <summary>
+		/// Builds one sprite per mood for the chosen mascot, each a strip of lastFrame + 1 frames,
+		/// shows the current mood and keeps the choice in the saved options.
+		/// </summary>
+		public void LoadMascot(int mascot)
+		{
+			RemoveAllChildren(true);
+			mascotSprites.Clear();
+
+			foreach (string mood in moodNames)
+			{
+				TBESpriteTile sprite = Support.TiledSpriteFromFile("/Application/assets/images/mascots/" + mascotPrefixes[mascot] + mood + ".png", lastFrame + 1, 1);
+				sprite.Visible = false;
+				mascotSprites.Add(sprite);
+				AddChild(sprite);
+			}
+			mascotSprites[currentMood].Visible = true;
+
+			currentMascot = mascot;
+			DataManager.SaveOptions();
+		}
+
 		public void Render()
 		{
 			PushTransform();

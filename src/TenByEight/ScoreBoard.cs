@@ -53,15 +53,14 @@ namespace TenByEight
 		
 		public ScoreBoard ()
 		{
-			// Indexed per star count. These values are not referenced in the code here.
+			// Indexed per star count.
 			starBonus = new float[25] {
 				// star bonus values
 				2, 4, 6, 8, 10,
 				11, 12, 12.5f, 13, 13.5f, 14, 14.5f, 15, 15.5f, 16, 16.5f, 17, 17.5f, 18, 18.5f, 19, 19.5f, 20, 20.5f, 21
 			};
 			
-			// Per-tile score table indexed by count, with additionalTileValue beyond it. These
-			// values are not referenced in the code here.
+			// Per-tile score table indexed by count, with additionalTileValue beyond it.
 			tileValue = new uint[13] {
 				// tile scores
 				0, 0, 1, 8, 16, 32, 64, 108, 128, 148, 178, 208, 256
@@ -153,6 +152,19 @@ namespace TenByEight
 			}
 		}
 		
+		/// <summary>
+		/// Shows the score overlay, the mascot and the current mode's frame.
+		/// </summary>
+		public void DisplayUI()
+		{
+			UISystem.SetScene(scoreOverlay);
+			scoreOverlay.Visible = true;
+			Mascot.Instance.Visible = true;
+			endlessBoard.Visible = (Game.Instance.Board.GameMode == 0);
+			timedBoard.Visible = (Game.Instance.Board.GameMode == 1);
+			zenBoard.Visible = (Game.Instance.Board.GameMode == 2);
+		}
+		
 		public void HideUI()
 		{
 			scoreOverlay.Visible = false;
@@ -160,6 +172,62 @@ namespace TenByEight
 			endlessBoard.Visible = false;
 			timedBoard.Visible = false;
 			zenBoard.Visible = false;
+		}
+		
+		/// <summary>
+		/// Adds a cleared tile to the pending score. tileValue[n] is what a chain of n tiles is
+		/// worth, so the nth tile adds the step from n - 1, and each tile past the table adds
+		/// additionalTileValue. Stars raise the star multiplier by starBonus, and a tile on the
+		/// board's edge counts towards the edge multiplier.
+		/// </summary>
+		public void TallyTile(Tile tile)
+		{
+			talliedTiles++;
+			if (talliedTiles < tileValue.Length)
+				tempScore += tileValue[talliedTiles] - tileValue[talliedTiles - 1];
+			else
+				tempScore += additionalTileValue;
+			
+			if (tile.Type == 1)
+			{
+				talliedStars++;
+				starMultiplier = starBonus[System.Math.Min(talliedStars, (uint)starBonus.Length) - 1];
+			}
+			
+			Vector2i coordinates = Game.Instance.Board.GetCoordinatesOfTile(tile);
+			if (coordinates.X == 0)
+				TouchedEdge(Edge.Left, tile.Position);
+			if (coordinates.X == Game.Instance.Board.BoardSize.X - 1)
+				TouchedEdge(Edge.Right, tile.Position);
+			if (coordinates.Y == Game.Instance.Board.BoardSize.Y - 1)
+				TouchedEdge(Edge.Top, tile.Position);
+			if (coordinates.Y == 0)
+				TouchedEdge(Edge.Bottom, tile.Position);
+			
+			UpdateTempScore();
+		}
+		
+		/// <summary>
+		/// Hides the badges once the match score has been shown for its time, and rolls the shown
+		/// score up to the real one, a tenth of the gap each frame.
+		/// </summary>
+		public void Tick(float dt)
+		{
+			if (scoreTimer > 0)
+			{
+				scoreTimer -= dt;
+				if (scoreTimer <= 0)
+				{
+					scoreOverlay.TempScore.Visible = false;
+					scoreOverlay.Multiplier.Visible = false;
+				}
+			}
+			
+			if (rollingScore < score)
+			{
+				rollingScore += (score - rollingScore + 9) / 10;
+				UpdateScore();
+			}
 		}
 		
 		public void AddBonus(uint bonusPoints)

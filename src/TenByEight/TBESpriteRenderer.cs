@@ -102,6 +102,66 @@ namespace TenByEight
 				drawOffsets.Clear();
 		}
 		
+		/// <summary>
+		/// Builds four vertices for each collected sprite, batch by batch, hands them with the
+		/// camera's view matrix to the graphics context and draws each batch with its texture,
+		/// then clears the batches for the next frame.
+		/// </summary>
+		public void Render(TBECamera camera)
+		{
+			foreach (KeyValuePair<Texture, List<TBESpriteTile>> batch in images)
+			{
+				drawOffsets.Add(new SpriteOffsetTextureCameraTriplet { Marker = indexCounter, Texture = batch.Key, CameraEnabled = true });
+
+				foreach (TBESpriteTile sprite in batch.Value)
+				{
+					// The UV corners of the sprite's tile within its texture's grid of tiles.
+					Vector2i tiles = sprite.tempTextureInfo.NumTiles;
+					Vector2 uvSize = new Vector2(1.0f / tiles.X, 1.0f / tiles.Y);
+					Vector2 uv = new Vector2(sprite.TileIndex2D.X * uvSize.X, sprite.TileIndex2D.Y * uvSize.Y);
+
+					AddVertex(sprite, sprite.RotatedPoint00(), uv);
+					AddVertex(sprite, sprite.RotatedPoint10(), uv + new Vector2(uvSize.X, 0.0f));
+					AddVertex(sprite, sprite.RotatedPoint01(), uv + new Vector2(0.0f, uvSize.Y));
+					AddVertex(sprite, sprite.RotatedPoint11(), uv + uvSize);
+				}
+			}
+
+			camera.GetViewMatrix(ref viewMatrix);
+			shader.SetUniformValue(0, ref viewMatrix);
+			currentBuffer.SetVertices(spriteData, 0, 0, vertexCounter);
+			currentBuffer.SetIndices(indices, 0, 0, indexCounter);
+			Context.SetShaderProgram(shader);
+			Context.SetVertexBuffer(0, currentBuffer);
+
+			// Each sprite is a strip of four indices; a batch binds its texture once.
+			for (int i = 0; i < drawOffsets.Count; i++)
+			{
+				int end = (i + 1 < drawOffsets.Count) ? drawOffsets[i + 1].Marker : indexCounter;
+				Context.SetTexture(0, drawOffsets[i].Texture);
+				for (int index = drawOffsets[i].Marker; index < end; index += 4)
+				{
+					Context.DrawArrays(DrawMode.TriangleStrip, index, 4);
+				}
+			}
+
+			Clear();
+		}
+
+		/// <summary>
+		/// The sprite's scale applies about its pivot, as its rotation does, and its depth is its
+		/// VertexZ.
+		/// </summary>
+		private void AddVertex(TBESpriteTile sprite, Vector2 point, Vector2 uv)
+		{
+			Vector2 position = sprite.temporaryPosition + sprite.Pivot + (point - sprite.Pivot) * sprite.Scale;
+			spriteData[currentSpriteVertex].Pos = new Vector3(position.X, position.Y, sprite.VertexZ);
+			spriteData[currentSpriteVertex].UV = uv;
+			spriteData[currentSpriteVertex].Color = sprite.Color;
+			indices[indexCounter++] = (ushort)currentSpriteVertex++;
+			vertexCounter++;
+		}
+		
 		public void DrawScene(Scene scene)
 		{
 				DrawNode(scene, null, scene.Position);

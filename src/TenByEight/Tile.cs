@@ -4,7 +4,7 @@ using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 
-using Support;
+using static TenByEight.Support;
 
 namespace TenByEight
 {
@@ -40,6 +40,11 @@ namespace TenByEight
         
         //Steps between this tile and its future tile.
         int spawnOffset;
+
+        //Where a fall ends, how long it has run and how long it takes.
+        Vector2 fallTarget;
+        float fallTime;
+        float fallDuration = 0.6f;
         
         //Flag to prevent recursive fills.
         public bool checkedFlag;
@@ -79,6 +84,8 @@ namespace TenByEight
 
             // Pivot at one tile size on both axes.
             sprite.Pivot = new Vector2(Board.TileSize);
+            AddChild(sprite);
+            AddChild(starSprite);
             
             // A new tile starts blank (type -1).
             SetType(-1);
@@ -126,6 +133,18 @@ namespace TenByEight
             }
         }
         
+        /// <summary>
+        /// The tile sheet has one row per type, blank first, and a blank cell shows nothing. A new
+        /// type starts unhighlighted.
+        /// </summary>
+        public void SetType(int newType)
+        {
+            type = newType;
+            sprite.TileIndex2D = new Vector2i(0, type + 1);
+            sprite.Visible = (type != -1);
+            starSprite.Visible = (type == 1);
+        }
+
         //Turns clump of 4, 5 or 6 tiles into a star.
         public void FormStar()
         {
@@ -146,6 +165,73 @@ namespace TenByEight
         public void AddToSpawnOffset(int steps)
         {
             spawnOffset += steps;
+        }
+
+        /// <summary>
+        /// Starts the fall queued by RefillBoard, which has already moved this tile to its new
+        /// index. An empty tile first rises spawnOffset cells above its old cell and becomes a new
+        /// tile there. The board stays locked until the tile lands.
+        /// </summary>
+        public void Fall()
+        {
+            if (fallQueue > 0)
+            {
+                if (type == -1)
+                {
+                    Position += new Vector2(0.0f, spawnOffset * Board.TileSize);
+                    RandomizeType();
+                }
+
+                fallTarget = Position - new Vector2(0.0f, fallQueue * Board.TileSize);
+                fallTime = 0.0f;
+                clacksPlayed = 0;
+                Game.Instance.Board.LockBoard();
+            }
+
+            spawnOffset = 0;
+        }
+
+        /// <summary>
+        /// Bounces a falling tile down to its cell and keeps a star spinning. A spin eases back to
+        /// the resting speed (faster while highlighted) and the scale back to its base.
+        /// </summary>
+        public void Tick(float dt)
+        {
+            if (fallQueue > 0)
+            {
+                fallTime += dt;
+
+                if (fallTime < fallDuration)
+                {
+                    float startY = fallTarget.Y + fallQueue * Board.TileSize;
+                    Position = new Vector2(fallTarget.X, BounceEaseOut(fallTime, startY, fallTarget.Y - startY, fallDuration));
+                }
+                else
+                {
+                    Position = fallTarget;
+                    fallQueue = 0;
+                    Game.Instance.Board.UnlockBoard();
+                    Game.Instance.Board.CheckBottomRow();
+                }
+            }
+
+            if (type == 1)
+            {
+                float restSpeed = (sprite.TileIndex2D.X == 0) ? baseStarRotateSpeed : baseStarRotateSpeedHighlighted;
+                starRotateSpeed += (restSpeed - starRotateSpeed) * 4.0f * dt;
+                starScale += (baseStarScale - starScale) * 4.0f * dt;
+                starRotation += starRotateSpeed;
+                starSprite.Rotation = starRotation * FMath.DegToRad;
+                starSprite.Scale = new Vector2(starScale);
+            }
+        }
+
+        //Game over: the tile tumbles down off the screen.
+        public void DropOffBoard()
+        {
+            float duration = 1.0f + (float)Game.Instance.Random.NextDouble();
+            MoveTo(new Vector2(Position.X, -2 * Board.TileSize), duration);
+            RotateBy(((float)Game.Instance.Random.NextDouble() - 0.5f) * 2 * FMath.PI, duration);
         }
 
         public void MoveTo(Vector2 position, float duration)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
@@ -14,6 +15,23 @@ namespace TenByEight
 		int frame = 0 ;
 
 		List<TBESpriteTile> frames ;
+		
+		/// <summary>
+		/// Loads frameCount frames, prefix1.png onwards, placed at x, y; the first one shows.
+		/// </summary>
+		public TutorialGraphic(string prefix, int frameCount, float frameLength, float x, float y)
+		{
+			this.frameLength = frameLength;
+			frames = new List<TBESpriteTile>();
+			for (int i = 0; i < frameCount; i++)
+			{
+				TBESpriteTile frameSprite = Support.SpriteFromFile("/Application/assets/images/tutorial/" + prefix + (i + 1) + ".png");
+				frameSprite.Position = new Vector2(x, y);
+				frameSprite.Visible = (i == 0);
+				frames.Add(frameSprite);
+				AddChild(frameSprite);
+			}
+		}
 		
 		/// <summary>
 		/// Advances at most one frame per call, so a dt longer than frameLength carries the excess

@@ -53,6 +53,26 @@ namespace TenByEight
 			return spritelist;
 		}
 		
+		/// <summary>
+		/// A sprite with its own TextureInfo, the file cut into x by y tiles. As with the sprite
+		/// lists, the tiling is fixed by whichever call loads the file first.
+		/// </summary>
+		public static TBESpriteTile TiledSpriteFromFile(string filename, int x, int y)
+		{
+			if(!Support.TextureCache.ContainsKey(filename))
+			{
+				Support.TextureCache[filename] = new Texture2D(filename, false);
+				Support.TextureInfoCache[filename] = new TextureInfo(Support.TextureCache[filename], new Vector2i(x, y));
+			}
+			Support.TextureCache[filename].SetFilter(Support.DefaultTextureFilterMode);
+			return new TBESpriteTile(Support.TextureInfoCache[filename]);
+		}
+
+		public static TBESpriteTile SpriteFromFile(string filename)
+		{
+			return TiledSpriteFromFile(filename, 1, 1);
+		}
+		
 		public static TextureFilterMode DefaultTextureFilterMode = TextureFilterMode.Linear;
 		public static Dictionary<string, Texture2D> TextureCache = new Dictionary<string, Texture2D>();
 		public static Dictionary<string, TextureInfo> TextureInfoCache = new Dictionary<string, TextureInfo>();

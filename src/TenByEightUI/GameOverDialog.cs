@@ -2,7 +2,6 @@ using System;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.UI;
 using TenByEight;
-using TenByEight.Support;
 	
 namespace TenByEightUI
 {

@@ -3,7 +3,7 @@ using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.HighLevel.UI;
 using TenByEight;
-using TenByEight.Support;
+using static TenByEight.Support;
 
 namespace TenByEightUI
 {
@@ -42,6 +42,7 @@ namespace TenByEightUI
 			// when the dialog leaves.
 			Game.Instance.Board.Reinit ();
 			Game.Instance.Board.Refresh ();
+			Game.Instance.Board.ScoreBoard.DisplayUI ();
 			if (!MusicSystem.Instance.IsMuted())
 				Game.Instance.Board.StartMusic ();
 			SoundSystem.Instance.Play ("swap.wav", 1f);

@@ -8,7 +8,7 @@ using Sce.PlayStation.HighLevel;
 using Sce.PlayStation.HighLevel.UI;
 
 using TenByEight;
-using TenByEight.Support;
+using static TenByEight.Support;
 
 namespace TenByEightUI
 {
@@ -311,7 +311,7 @@ namespace TenByEightUI
 			Hide();
 			// Only an unfinished endless game is saved or erased; other modes and finished games
 			// skip straight to reporting the score.
-			if ((Game.Instance.Board.GameMode == GameMode.Endless) && !Game.Instance.Board.IsGameOver)
+			if ((Game.Instance.Board.GameMode == GameModes.Endless) && !Game.Instance.Board.IsGameOver)
 			{
 				if (save)
 					Game.Instance.Board.SaveEndlessGame();

@@ -2,7 +2,7 @@ using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.HighLevel.UI;
-using TenByEight.Support;
+using static TenByEight.Support;
 
 namespace TenByEightUI
 {

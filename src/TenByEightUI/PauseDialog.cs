@@ -315,7 +315,7 @@ namespace TenByEightUI
         private void HomeButtonAction(object sender, TouchEventArgs e)
         {
             // The mode is tested as an int, matching how Board.GameMode is stored.
-            bool endless = (TenByEight.Game.Instance.Board.GameMode == (int)GameMode.Endless);
+            bool endless = (TenByEight.Game.Instance.Board.GameMode == (int)GameModes.Endless);
             HomeConfirmation dialog = new HomeConfirmation(endless);
 
             TenByEight.Support.SoundSystem.Instance.Play("swap.wav", 1f);
@@ -391,14 +391,14 @@ namespace TenByEightUI
         }
 
         /// <summary>
-        /// Chooses the frame image from Board.GameMode, which is compared against the GameMode enum
-        /// cast to int. For a mode other than Endless, Classic or Zen, the image from
+        /// Chooses the frame image from Board.GameMode, which is compared against the GameModes
+        /// constants. For a mode other than Endless, Timed or Zen, the image from
         /// InitializeWidget stays and nothing is disposed.
         /// </summary>
         private void RefreshPanelColor()
         {
             switch (TenByEight.Game.Instance.Board.GameMode) {
-            case (int)GameMode.Endless:
+            case (int)GameModes.Endless:
                 // The old ImageAsset is disposed before the new one is assigned. This relies on
                 // ImageBox_1.Image not being null, which holds because InitializeWidget always
                 // assigns it.
@@ -406,12 +406,12 @@ namespace TenByEightUI
                 ImageBox_1.Image = new ImageAsset("/Application/assets/images/pauseFrameEndless.png");
                 break;
 
-            case (int)GameMode.Classic:
+            case (int)GameModes.Timed:
                 ImageBox_1.Image.Dispose();
                 ImageBox_1.Image = new ImageAsset("/Application/assets/images/pauseFrame.png");
                 break;
 
-            case (int)GameMode.Zen:
+            case (int)GameModes.Zen:
                 ImageBox_1.Image.Dispose();
                 ImageBox_1.Image = new ImageAsset("/Application/assets/images/pauseFrameZen.png");
                 break;

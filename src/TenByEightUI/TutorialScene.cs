@@ -290,7 +290,7 @@ namespace TenByEightUI
 		}
 		
 		/// <summary>
-		/// The type must be a TutorialType value cast to int; any other value leaves the range at
+		/// The type must be a GameModes value; any other value leaves the range at
 		/// all slides, 0 to Count-1.
 		/// </summary>
 		public TutorialScene(int type)
@@ -368,23 +368,23 @@ namespace TenByEightUI
 			switch (type)
 			{
 				// Stone intro runs from 1 to the end, skipping only the welcome slide.
-				case (int)TutorialType.STONEINTRO:
+				case (int)GameModes.FullTutorial:
 				minSlide = 1;
 				maxSlide = slides.Count-1;
 				break;
-				case (int)TutorialType.BASICSINTRO:
+				case (int)GameModes.IntroTutorial:
 				minSlide = 0;
 				maxSlide = 17;
 				break;
-				case (int)TutorialType.ENDLESS:
+				case (int)GameModes.Endless:
 				minSlide = 22;
 				maxSlide = 25;
 				break;
-				case (int)TutorialType.TIMED:
+				case (int)GameModes.Timed:
 				minSlide = 18;
 				maxSlide = 19;
 				break;
-				case (int)TutorialType.ZEN:
+				case (int)GameModes.Zen:
 				minSlide = 20;
 				maxSlide = 21;
 				break;
@@ -496,18 +496,18 @@ namespace TenByEightUI
 			TenByEight.Game.Instance.Tut.LoadGraphic(-1);
 			switch (tutorialType)
 			{
-			case (int)TutorialType.BASICSINTRO:
-			case (int)TutorialType.STONEINTRO:
+			case (int)GameModes.IntroTutorial:
+			case (int)GameModes.FullTutorial:
 				Game.Instance.StartTitle(true);
 				break;
-			case (int)TutorialType.TIMED:
-				Game.Instance.StartGame((int)GameType.TIMED, true);
+			case (int)GameModes.Timed:
+				Game.Instance.StartGame((int)GameModes.Timed, true);
 				break;
-			case (int)TutorialType.ZEN:
-				Game.Instance.StartGame((int)GameType.ZEN, true);
+			case (int)GameModes.Zen:
+				Game.Instance.StartGame((int)GameModes.Zen, true);
 				break;
-			case (int)TutorialType.ENDLESS:
-				Game.Instance.StartGame((int)GameType.ENDLESS, true);
+			case (int)GameModes.Endless:
+				Game.Instance.StartGame((int)GameModes.Endless, true);
 				break;
 			}
 			

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using Sce.PlayStation.Core.Environment;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TenByEight.Tests
+{
+	/// <summary>
+	/// Starts the game as AppMain does and plays typed commands into the device, one frame per
+	/// CheckEvents, Update and Render.
+	/// </summary>
+	public static class GameDriver
+	{
+		public const string Prefs = "/Documents/prefs.dat";
+		public const string Stats = "/Documents/stats.dat";
+		public const string Save = "/Documents/save.dat";
+
+		public static void RemoveSaves()
+		{
+			foreach (string file in new[] { Prefs, Stats, Save })
+			{
+				if (File.Exists(file))
+					File.Delete(file);
+			}
+		}
+
+		/// <summary>A fresh start on the saves there are now, sound and music on.</summary>
+		public static void Start()
+		{
+			Support.MusicSystem.Instance = new Support.MusicSystem("/Application/assets/music/");
+			Support.SoundSystem.Instance = new Support.SoundSystem("/Application/assets/sounds/");
+			AppMain.Initialize();
+		}
+
+		/// <summary>Starts with a profile that has played, so the title shows after the splash.</summary>
+		public static void StartAtTitle()
+		{
+			RemoveSaves();
+			DataManager.SaveStats(new ProfileSaveData { totalTiles = 1 });
+			Start();
+			Run("wait 3.1");
+		}
+
+		/// <summary>Starts a mode from the title and waits for its tiles to land.</summary>
+		public static void StartMode(int mode)
+		{
+			StartAtTitle();
+			Run("tap " + (220 + 260 * mode) + " 340\nwait 1");
+		}
+
+		/// <summary>
+		/// Plays the commands to their end and returns what was printed. A last idle frame is read
+		/// with them, so that the input never runs out (that would end the process).
+		/// </summary>
+		public static string Run(string commands)
+		{
+			StringWriter output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetIn(new StringReader(commands + "\nlet select\n"));
+			Console.SetOut(output);
+			try
+			{
+				while (Console.In.Peek() >= 0)
+				{
+					SystemEvents.CheckEvents();
+					AppMain.Update();
+					AppMain.Render();
+				}
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			return output.ToString();
+		}
+
+		public static string Screen()
+		{
+			return Run("screen");
+		}
+
+		/// <summary>The screen pixel at the middle of a board cell (x right, y up from the bottom row).</summary>
+		public static string Cell(int x, int y)
+		{
+			return (12 + 65 * x + 32) + " " + (544 - (12 + 65 * y + 32));
+		}
+
+		public static Tile TileAt(int x, int y)
+		{
+			return Game.Instance.Board.GetTileAtCoordinates(x, y);
+		}
+	}
+}
