@@ -38,7 +38,7 @@ namespace TenByEight.Tests
 		public static void StartAtTitle()
 		{
 			RemoveSaves();
-			DataManager.SaveStats(new ProfileSaveData { totalTiles = 1 });
+			DataManager.SaveStats(new ProfileSaveData { totalTiles = 1, endless_tilesCleared = 1, timed_tilesCleared = 1, zen_longestChain = 1 });
 			Start();
 			Run("wait 3.1");
 		}
@@ -85,6 +85,14 @@ namespace TenByEight.Tests
 		public static string Cell(int x, int y)
 		{
 			return (12 + 65 * x + 32) + " " + (544 - (12 + 65 * y + 32));
+		}
+
+		/// <summary>Gives every tile a type no orthogonal neighbour shares, so nothing matches by chance.</summary>
+		public static void PlainBoard()
+		{
+			for (int x = 0; x < 10; x++)
+				for (int y = 0; y < 8; y++)
+					TileAt(x, y).SetType(2 + (x + 2 * y) % 4);
 		}
 
 		public static Tile TileAt(int x, int y)
