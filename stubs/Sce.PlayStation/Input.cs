@@ -88,13 +88,13 @@ namespace Sce.PlayStation.Core.Input
 			switch (words[0])
 			{
 				case "tap":
-					frame = Finger(frame, words, true);
+					frame = Finger(frame, words);
 					pending.Enqueue(frame);
 					frame.FingerDown = false;
 					pending.Enqueue(frame);
 					break;
 				case "touch":
-					pending.Enqueue(Finger(frame, words, true));
+					pending.Enqueue(Finger(frame, words));
 					break;
 				case "release":
 					frame.FingerDown = false;
@@ -131,9 +131,9 @@ namespace Sce.PlayStation.Core.Input
 			}
 		}
 
-		static DeviceFrame Finger(DeviceFrame frame, string[] words, bool down)
+		static DeviceFrame Finger(DeviceFrame frame, string[] words)
 		{
-			frame.FingerDown = down;
+			frame.FingerDown = true;
 			frame.X = float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
 			frame.Y = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
 			return frame;

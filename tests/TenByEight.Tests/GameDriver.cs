@@ -34,13 +34,22 @@ namespace TenByEight.Tests
 			AppMain.Initialize();
 		}
 
-		/// <summary>Starts with a profile that has played, so the title shows after the splash.</summary>
-		public static void StartAtTitle()
+		/// <summary>
+		/// Starts with a profile that has played every mode, so the title shows after the splash
+		/// and no mode's tutorial comes first. The profile is written once the console has made
+		/// /Documents, before the splash ends.
+		/// </summary>
+		public static void StartAtTitle(ProfileSaveData profile = null)
 		{
 			RemoveSaves();
-			DataManager.SaveStats(new ProfileSaveData { totalTiles = 1, endless_tilesCleared = 1, timed_tilesCleared = 1, zen_longestChain = 1 });
 			Start();
+			DataManager.SaveStats(profile ?? Played());
 			Run("wait 3.1");
+		}
+
+		public static ProfileSaveData Played()
+		{
+			return new ProfileSaveData { totalTiles = 1, endless_tilesCleared = 1, timed_tilesCleared = 1, zen_longestChain = 1 };
 		}
 
 		/// <summary>Starts a mode from the title and waits for its tiles to land.</summary>
@@ -85,6 +94,15 @@ namespace TenByEight.Tests
 		public static string Cell(int x, int y)
 		{
 			return (12 + 65 * x + 32) + " " + (544 - (12 + 65 * y + 32));
+		}
+
+		/// <summary>A finger put down on the first cell and dragged over the rest, as (x, y) pairs.</summary>
+		public static string Drag(params int[] cells)
+		{
+			string commands = "";
+			for (int i = 0; i < cells.Length; i += 2)
+				commands += "touch " + Cell(cells[i], cells[i + 1]) + "\n";
+			return commands;
 		}
 
 		/// <summary>Gives every tile a type no orthogonal neighbour shares, so nothing matches by chance.</summary>

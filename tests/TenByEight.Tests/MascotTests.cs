@@ -35,7 +35,7 @@ namespace TenByEight.Tests
 				GameDriver.TileAt(x, 4).SetType(2);
 			Assert.Equal(0, Mood());
 
-			GameDriver.Run("touch " + GameDriver.Cell(0, 4) + "\ntouch " + GameDriver.Cell(1, 4) + "\ntouch " + GameDriver.Cell(2, 4) + "\nrelease\nwait 0.2");
+			GameDriver.Run(GameDriver.Drag(0, 4, 1, 4, 2, 4) + "release\nwait 0.2");
 			Assert.Equal(2, Mood());
 			GameDriver.Run("wait 1.5");
 			Assert.Equal(0, Mood());

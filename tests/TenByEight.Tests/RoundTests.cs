@@ -72,7 +72,7 @@ namespace TenByEight.Tests
 			GameDriver.TileAt(7, 7).SetType(2);
 			GameDriver.TileAt(8, 7).SetType(2);
 			GameDriver.TileAt(9, 7).SetType(2);
-			GameDriver.Run("touch " + GameDriver.Cell(7, 7) + "\ntouch " + GameDriver.Cell(8, 7) + "\ntouch " + GameDriver.Cell(9, 7) + "\nrelease\nwait 1.5");
+			GameDriver.Run(GameDriver.Drag(7, 7, 8, 7, 9, 7) + "release\nwait 1.5");
 			GameDriver.TileAt(9, 7).SetType(0);
 			int[] types = board.Tiles.Select(t => t.Type).ToArray();
 			uint score = board.ScoreBoard.Score;
@@ -96,17 +96,13 @@ namespace TenByEight.Tests
 			GameDriver.StartMode(0);
 			Board board = Game.Instance.Board;
 			GameDriver.PlainBoard();
-			int[,] ring = { { 3, 3 }, { 4, 3 }, { 5, 3 }, { 5, 4 }, { 5, 5 }, { 4, 5 }, { 3, 5 }, { 3, 4 } };
-			string path = "";
-			for (int i = 0; i < 8; i++)
-			{
-				GameDriver.TileAt(ring[i, 0], ring[i, 1]).SetType(2);
-				path += "touch " + GameDriver.Cell(ring[i, 0], ring[i, 1]) + "\n";
-			}
+			int[] ring = { 3, 3, 4, 3, 5, 3, 5, 4, 5, 5, 4, 5, 3, 5, 3, 4 };
+			for (int i = 0; i < ring.Length; i += 2)
+				GameDriver.TileAt(ring[i], ring[i + 1]).SetType(2);
 			GameDriver.TileAt(4, 4).SetType(0);
 			int above = GameDriver.TileAt(4, 6).Type, top = GameDriver.TileAt(4, 7).Type;
 
-			GameDriver.Run(path + "release\nwait 1.5");
+			GameDriver.Run(GameDriver.Drag(ring) + "release\nwait 1.5");
 			Assert.Equal(9u, board.TilesCleared);
 			Assert.Equal(above, GameDriver.TileAt(4, 3).Type);
 			Assert.Equal(top, GameDriver.TileAt(4, 4).Type);
@@ -125,7 +121,7 @@ namespace TenByEight.Tests
 			for (int x = 3; x < 6; x++)
 				GameDriver.TileAt(x, 0).SetType(3);
 
-			GameDriver.Run("touch " + GameDriver.Cell(3, 0) + "\ntouch " + GameDriver.Cell(4, 0) + "\ntouch " + GameDriver.Cell(5, 0) + "\nrelease\nwait 1");
+			GameDriver.Run(GameDriver.Drag(3, 0, 4, 0, 5, 0) + "release\nwait 1");
 			Assert.True(board.IsGameOver);
 			Assert.False(File.Exists(GameDriver.Save));
 			Assert.Equal(1u + 3u, DataManager.LoadStats().endless_tilesCleared);
