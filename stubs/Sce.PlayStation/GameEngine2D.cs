@@ -18,7 +18,7 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 		public float Rotation { get; set; }
 		public float VertexZ { get; set; }
 		public bool Visible { get; set; } = true;
-		public Node Parent { get; private set; }
+		internal Node Parent { get; private set; }
 		public List<Node> Children { get { return children; } }
 
 		public void AddChild(Node child)
@@ -92,7 +92,7 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 	/// <summary>Runs the running scene one frame of 1/60 s at a time.</summary>
 	public class Director
 	{
-		public const float FrameTime = 1.0f / 60.0f;
+		const float FrameTime = 1.0f / 60.0f;
 
 		public static Director Instance;
 
