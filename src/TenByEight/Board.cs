@@ -121,7 +121,8 @@ namespace TenByEight
 
 		/// <summary>
 		/// Builds the 10x8 board of empty tiles, the cursor, the scoreboard and the effect pools.
-		/// The board starts disabled: it takes no input until Refresh starts a round.
+		/// The board starts disabled: it takes no input until Refresh places the tiles and starts
+		/// a round.
 		/// </summary>
 		public Board()
 		{
@@ -143,8 +144,6 @@ namespace TenByEight
 			for (int i = 0; i < boardSize.X * boardSize.Y; i++)
 			{
 				Tile tile = new Tile();
-				Vector2i coordinates = GetCoordinatesFromIndex(i);
-				tile.Position = GetPositionAtCoordinates(coordinates.X, coordinates.Y);
 				tiles.Add(tile);
 				AddChild(tile);
 			}

@@ -61,7 +61,7 @@ namespace TenByEight
 
 		/// <summary>
 		/// Builds one sprite per mood for the chosen mascot, each a strip of lastFrame + 1 frames,
-		/// shows the current mood and keeps the choice in the saved options.
+		/// and shows the current mood.
 		/// </summary>
 		public void LoadMascot(int mascot)
 		{
@@ -78,7 +78,6 @@ namespace TenByEight
 			mascotSprites[currentMood].Visible = true;
 
 			currentMascot = mascot;
-			DataManager.SaveOptions();
 		}
 
 		public void Render()

@@ -129,7 +129,7 @@ namespace TenByEight
 
 			camera.GetViewMatrix(ref viewMatrix);
 			shader.SetUniformValue(0, ref viewMatrix);
-			currentBuffer.SetVertices(spriteData, 0, 0, vertexCounter);
+			currentBuffer.SetVertices(spriteData, 0, 0, currentSpriteVertex);
 			currentBuffer.SetIndices(indices, 0, 0, indexCounter);
 			Context.SetShaderProgram(shader);
 			Context.SetVertexBuffer(0, currentBuffer);
@@ -159,7 +159,6 @@ namespace TenByEight
 			spriteData[currentSpriteVertex].UV = uv;
 			spriteData[currentSpriteVertex].Color = sprite.Color;
 			indices[indexCounter++] = (ushort)currentSpriteVertex++;
-			vertexCounter++;
 		}
 		
 		public void DrawScene(Scene scene)

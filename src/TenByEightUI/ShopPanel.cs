@@ -268,6 +268,7 @@ namespace TenByEightUI
 					}
 					
 					TenByEight.Mascot.Instance.LoadMascot(li.mascotItem.mascotCode);
+					TenByEight.DataManager.SaveOptions();
 					// Redraws every row so the old and new equipped highlights both update.
 					ShopList.UpdateItems();
 				}else

@@ -19,9 +19,6 @@ namespace TenByEight.Tests
 			return GameDriver.TileAt(x, y).Sprite.TileIndex2D.X != 0;
 		}
 
-		/// <summary>The eight cells around (4, 4) as a closed path, each orthogonally next to the one before.</summary>
-		static readonly int[] Loop = { 3, 3, 4, 3, 5, 3, 5, 4, 5, 5, 4, 5, 3, 5, 3, 4 };
-
 		[Fact]
 		public void TouchChainsClearAndScore()
 		{
@@ -121,20 +118,20 @@ namespace TenByEight.Tests
 			Board board = Game.Instance.Board;
 
 			GameDriver.PlainBoard();
-			for (int i = 0; i < Loop.Length; i += 2)
-				GameDriver.TileAt(Loop[i], Loop[i + 1]).SetType(2);
+			for (int i = 0; i < GameDriver.Ring.Length; i += 2)
+				GameDriver.TileAt(GameDriver.Ring[i], GameDriver.Ring[i + 1]).SetType(2);
 			Tile inside = GameDriver.TileAt(4, 4);
 			inside.SetType(3);
-			GameDriver.Run(GameDriver.Drag(Loop) + "release\nwait 1");
+			GameDriver.Run(GameDriver.Drag(GameDriver.Ring) + "release\nwait 1");
 			Assert.Equal(1, inside.Type);
 
 			GameDriver.PlainBoard();
-			for (int i = 0; i < Loop.Length; i += 2)
-				GameDriver.TileAt(Loop[i], Loop[i + 1]).SetType(2);
+			for (int i = 0; i < GameDriver.Ring.Length; i += 2)
+				GameDriver.TileAt(GameDriver.Ring[i], GameDriver.Ring[i + 1]).SetType(2);
 			GameDriver.TileAt(4, 4).SetType(1);
 			uint before = board.TilesCleared;
 			int type2 = board.Tiles.Count(t => t.Type == 2);
-			GameDriver.Run(GameDriver.Drag(Loop) + "release\nwait 1.5");
+			GameDriver.Run(GameDriver.Drag(GameDriver.Ring) + "release\nwait 1.5");
 			Assert.Equal(type2 + 1, (int)(board.TilesCleared - before));
 		}
 

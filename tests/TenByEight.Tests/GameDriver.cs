@@ -105,6 +105,9 @@ namespace TenByEight.Tests
 			return commands;
 		}
 
+		/// <summary>The eight cells around (4, 4) as a closed path, each orthogonally next to the one before.</summary>
+		public static readonly int[] Ring = { 3, 3, 4, 3, 5, 3, 5, 4, 5, 5, 4, 5, 3, 5, 3, 4 };
+
 		/// <summary>Gives every tile a type no orthogonal neighbour shares, so nothing matches by chance.</summary>
 		public static void PlainBoard()
 		{

@@ -96,13 +96,12 @@ namespace TenByEight.Tests
 			GameDriver.StartMode(0);
 			Board board = Game.Instance.Board;
 			GameDriver.PlainBoard();
-			int[] ring = { 3, 3, 4, 3, 5, 3, 5, 4, 5, 5, 4, 5, 3, 5, 3, 4 };
-			for (int i = 0; i < ring.Length; i += 2)
-				GameDriver.TileAt(ring[i], ring[i + 1]).SetType(2);
+			for (int i = 0; i < GameDriver.Ring.Length; i += 2)
+				GameDriver.TileAt(GameDriver.Ring[i], GameDriver.Ring[i + 1]).SetType(2);
 			GameDriver.TileAt(4, 4).SetType(0);
 			int above = GameDriver.TileAt(4, 6).Type, top = GameDriver.TileAt(4, 7).Type;
 
-			GameDriver.Run(GameDriver.Drag(ring) + "release\nwait 1.5");
+			GameDriver.Run(GameDriver.Drag(GameDriver.Ring) + "release\nwait 1.5");
 			Assert.Equal(9u, board.TilesCleared);
 			Assert.Equal(above, GameDriver.TileAt(4, 3).Type);
 			Assert.Equal(top, GameDriver.TileAt(4, 4).Type);
