@@ -313,9 +313,9 @@ namespace TenByEight
 					}
 					else
 					{
-						// Random.Next's upper bound is exclusive, so this always yields 21, giving
-						// a probability of 0.21.
-						var starPercentageRange = Game.Instance.Random.Next(21, 22);
+						// Random.Next's upper bound is exclusive, so this yields 21 or 22, giving
+						// a probability of 0.21 or 0.22.
+						var starPercentageRange = Game.Instance.Random.Next(21, 23);
 						starProbability = (double)starPercentageRange / 100.0;
 					}
 

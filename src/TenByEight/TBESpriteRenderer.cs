@@ -163,7 +163,7 @@ namespace TenByEight
 		
 		public void DrawScene(Scene scene)
 		{
-				DrawNode(scene, null, scene.Position);
+				DrawNode(scene, null, new Vector2(0.0f, 0.0f));
 		}
 		
 		public void DrawNode(Node node, TextureInfo info, Vector2 position)

@@ -26,10 +26,10 @@ namespace TenByEight
 		{}
 
 		public TBESpriteTile(TextureInfo texture_info, Vector2i index) : base(texture_info)
-		{}
+		{ TileIndex2D = index; }
 
 		public TBESpriteTile(TextureInfo texture_info, int index) : base(texture_info)
-		{}
+		{ TileIndex1D = index; }
 
 		//these auxilliary functions are necessary to avoid a Sony limitation where shapes are axis-aligned.
 		public Vector2 RotatedPoint00()

@@ -198,14 +198,14 @@ namespace TenByEight
 		
 		/// <summary>
 		/// With levels 20, 35, 50 and 65, a 40-tile chain exceeds 20 and 35, which selects
-		/// drone4.wav. Chains of 20 or fewer stay at drone1.
+		/// drone3.wav. Chains of 20 or fewer stay at drone1.
 		/// </summary>
 		public void SoundDrone()
 		{
 			int droneLvl = 1;
-			for (int i = 1; i < droneLvls.Length; i++)
+			for (int i = 0; i < droneLvls.Length; i++)
 			{
-				if(tiles.Count > droneLvls[i - 1])
+				if(tiles.Count > droneLvls[i])
 					droneLvl = i + 2;
 			}
 			

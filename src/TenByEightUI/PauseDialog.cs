@@ -274,7 +274,11 @@ namespace TenByEightUI
 
             // Setting the icons from the current mute state here makes the dialog match the audio
             // settings kept by MusicSystem and SoundSystem. The images assigned in
-            // InitializeWidget are overwritten straight away.
+            // InitializeWidget are disposed and overwritten straight away.
+            MusicButton.CustomImage.BackgroundNormalImage.Dispose();
+            MusicButton.CustomImage.BackgroundPressedImage.Dispose();
+            SfxButton.CustomImage.BackgroundNormalImage.Dispose();
+            SfxButton.CustomImage.BackgroundPressedImage.Dispose();
             RefreshMusicIcon();
             RefreshSfxIcon();
 
@@ -289,9 +293,11 @@ namespace TenByEightUI
             PausedText.Font = new UIFont("/Application/assets/fonts/steelfish.ttf", 180, FontStyle.Regular);
             ScoreLabel.Font = new UIFont("/Application/assets/fonts/steelfish.ttf", 180, FontStyle.Regular);
 
-            // This changes only the normal image. The pressed images set in InitializeWidget stay
-            // in place.
+            // This changes only the normal image, disposing the one set in InitializeWidget. The
+            // pressed images set there stay in place.
+            ResumeButton.CustomImage.BackgroundNormalImage.Dispose();
             ResumeButton.CustomImage.BackgroundNormalImage = new ImageAsset("/Application/assets/images/resume.png");
+            HomeButton.CustomImage.BackgroundNormalImage.Dispose();
             HomeButton.CustomImage.BackgroundNormalImage = new ImageAsset("/Application/assets/images/homeDark.png");
         
             // This must run after InitializeWidget, because it disposes the frame image created

@@ -372,12 +372,12 @@ namespace TenByEightUI
 		//Format time
 		public string FormatTime(float seconds)
 		{
-			// Only hours, minutes and seconds are shown; whole days are dropped, so 90000 seconds
-			// (25 h) shows as "01:00:00".
+			// Only hours, minutes and seconds are shown; whole days count as hours, so 90000
+			// seconds (25 h) shows as "25:00:00".
 			TimeSpan t = TimeSpan.FromSeconds(seconds);
 
 			string answer = string.Format("{0:D2}:{1:D2}:{2:D2}", 
-			                t.Hours, 
+			                (int)t.TotalHours, 
 			                t.Minutes, 
 			                t.Seconds);
 				

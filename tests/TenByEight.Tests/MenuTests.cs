@@ -115,7 +115,7 @@ namespace TenByEight.Tests
 
 			DataManager.SaveStats(new ProfileSaveData
 			{
-				totalScore = 1234, totalTiles = 56, totalTime = 3725, longestChain = 21, triangles = 9, circles = 4,
+				totalScore = 1234, totalTiles = 56, totalTime = 93725, longestChain = 21, triangles = 9, circles = 4,
 				endless_highScore = 4321, endless_longestGame = 90.7f, timed_highScore = 2468, timed_roundsPlayed = 12,
 				zen_totalTime = 65, zen_longestChain = 7
 			});
@@ -124,7 +124,7 @@ namespace TenByEight.Tests
 				all += screen = Run(Drag + "\nscreen");
 			Assert.Contains(Row("Total points", "1234"), all);
 			Assert.Contains(Row("Total tiles cleared", "56"), all);
-			Assert.Contains(Row("Total time played", "01:02:05"), all);
+			Assert.Contains(Row("Total time played", "26:02:05"), all);
 			Assert.Contains(Row("Longest chain", "21 tiles"), all);
 			Assert.Contains(Row("High score", "4321"), all);
 			Assert.Contains(Row("Longest game", "90 seconds"), all);
