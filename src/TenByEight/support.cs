@@ -59,13 +59,7 @@ namespace TenByEight
 		/// </summary>
 		public static TBESpriteTile TiledSpriteFromFile(string filename, int x, int y)
 		{
-			if(!Support.TextureCache.ContainsKey(filename))
-			{
-				Support.TextureCache[filename] = new Texture2D(filename, false);
-				Support.TextureInfoCache[filename] = new TextureInfo(Support.TextureCache[filename], new Vector2i(x, y));
-			}
-			Support.TextureCache[filename].SetFilter(Support.DefaultTextureFilterMode);
-			return new TBESpriteTile(Support.TextureInfoCache[filename]);
+			return new TBESpriteTile(TiledTBESpriteListFromFile(filename, x, y).TextureInfo);
 		}
 
 		public static TBESpriteTile SpriteFromFile(string filename)
