@@ -255,7 +255,7 @@ namespace TenByEight
 		public void RestoreEndlessGame()
 		{
 			// Only endless mode keeps a saved game.
-			if (gameMode != 0)
+			if (gameMode != GameModes.Endless)
 				return;
 
 			EndlessSaveGame save = DataManager.LoadEndlessGame();
@@ -292,7 +292,7 @@ namespace TenByEight
 
 			switch (mode)
 			{
-				case 0:
+				case GameModes.Endless:
 					//Endless
 					timer = 0.0f;
 					dangerProbability = 0.07;
@@ -300,7 +300,7 @@ namespace TenByEight
 					Game.Instance.ChangeBGColor(1);
 
 					break;
-				case 1:
+				case GameModes.Timed:
 					//10 by 8
 					timer = 180.0f;
 					dangerProbability = 0.00;
@@ -322,7 +322,7 @@ namespace TenByEight
 					Game.Instance.ChangeBGColor(2);
 
 					break;
-				case 2:
+				case GameModes.Zen:
 					//Zen
 					timer = 0.0f;
 					dangerProbability = 0.0;
@@ -350,13 +350,13 @@ namespace TenByEight
 
 			switch (gameMode)
 			{
-				case 0: //endless
+				case GameModes.Endless:
 					MusicSystem.Instance.PlayNoClobber("TenByEndless.mp3");
 					break;
-				case 1: //10 by 8
+				case GameModes.Timed: //10 by 8
 					MusicSystem.Instance.PlayNoClobber("TenByEight.mp3");
 					break;
-				case 2: //zen
+				case GameModes.Zen:
 					MusicSystem.Instance.PlayNoClobber("ZenByEight.mp3");
 					break;
 				default:
@@ -966,7 +966,7 @@ namespace TenByEight
 				LockBoard();
 
 				bool newCharacter = false;
-				if(gameMode == 1)
+				if(gameMode == GameModes.Timed)
 				{
 					//Unlock New Characters
 					uint totalScore = 0;
@@ -984,7 +984,7 @@ namespace TenByEight
 					}
 				}
 
-				if (gameMode == 0) {
+				if (gameMode == GameModes.Endless) {
 					DataManager.EraseEndlessGame ();
 				}
 				ReportScore ();
@@ -999,7 +999,7 @@ namespace TenByEight
 
 				MusicSystem.Instance.StopAll();
 
-				if(gameMode == 1)
+				if(gameMode == GameModes.Timed)
 				{
 					SoundSystem.Instance.PlayNoClobber("gameoverjingle.wav");
 				}
@@ -1138,7 +1138,7 @@ namespace TenByEight
 			// of reaching <= 0. The level-up fires only when it falls exactly to 0, and then 80
 			// more tiles are needed. The level-up applies only in endless mode and never goes past
 			// maxDangerProbability.
-			if ((tilesUntilLvlUp -= 1) <= 0 && gameMode == 0) {
+			if ((tilesUntilLvlUp -= 1) <= 0 && gameMode == GameModes.Endless) {
 				dangerProbability += dangerProbabilityIncrement;
 				if(dangerProbability > maxDangerProbability) dangerProbability = maxDangerProbability;
 				tilesUntilLvlUp += 80;
@@ -1308,7 +1308,7 @@ namespace TenByEight
 
 		public void AddFreezeTime(int tiles)
 		{
-			if(gameMode == 1)
+			if(gameMode == GameModes.Timed)
 			{
 				if (tiles >= minimumTilesToFreeze)
 				{
@@ -1345,8 +1345,8 @@ namespace TenByEight
 
 			switch (gameMode)
 			{
-				case 0: //Endless
-				case 2: //Zen
+				case GameModes.Endless:
+				case GameModes.Zen:
 
 					//In zen and endless the timer counts up, on screen it is replaced by an avatar to display how long the game has been run
 					if (inputLocked == 0) //important for preseqencing tile filling
@@ -1356,7 +1356,7 @@ namespace TenByEight
 					}
 					break; //Note: while endless and zen appear to be identical in execution, this way is a little readable and we have a nice switch already
 
-				case 1: //10 by 8
+				case GameModes.Timed: //10 by 8
 
 					//As a countdown timer, the timer needs different function flow
 

@@ -150,7 +150,7 @@ namespace TenByEight
 			switch (stats.gameType)
 			{
 				//Endless
-				case 0:
+				case GameModes.Endless:
 					//High Score
 					if (stats.totalRoundScore > profileData.endless_highScore)
 					{
@@ -184,7 +184,7 @@ namespace TenByEight
 					break;
 
 				//Timed
-				case 1:
+				case GameModes.Timed:
 					//High Score
 					if (stats.score > profileData.timed_highScore)
 					{
@@ -230,7 +230,7 @@ namespace TenByEight
 					break;
 
 				//Zen
-				case 2:
+				case GameModes.Zen:
 					//Total points
 					profileData.zen_totalPoints += stats.score;
 
@@ -284,8 +284,7 @@ namespace TenByEight
 			if (profileData == null)
 				return false;
 
-			// Relaxed mode is detected by a nonzero longest chain, since there is no relaxed tile
-			// counter.
+			// Zen mode is detected by a nonzero longest chain, since there is no Zen tile counter.
 			return (profileData.zen_longestChain != 0);
 		}
 	}

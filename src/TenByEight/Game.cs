@@ -173,8 +173,8 @@ namespace TenByEight
             //Play main gamescene.
             Director.Instance.ReplaceScene(playScene);
 
-            // First launch shows the general tutorial (mode 3) with the scoreboard hidden; later
-            // launches go to the title.
+            // First launch shows the intro tutorial with the scoreboard hidden; later launches go
+            // to the title.
             bool tutorialPlayed = DataManager.HasPlayedGame();
 
             //Let the player choose show what they want to do when they play the game for the first time.
@@ -185,7 +185,7 @@ namespace TenByEight
             else
             {
                 board.ScoreBoard.HideUI();
-                StartTutorial(3);
+                StartTutorial(GameModes.IntroTutorial);
             }
             
             //Run logic functions in scenes.
@@ -200,17 +200,16 @@ namespace TenByEight
         {
             bool needTutorial = false;
 
-            // Modes 0, 1 and 2 are endless, timed and relaxed; any other mode never asks for a
-            // tutorial.
+            // Any other mode never asks for a tutorial.
             switch(mode)
             {
-                case 0:
+                case GameModes.Endless:
                     needTutorial = ! DataManager.HasPlayedEndless();
                     break;
-                case 1:
+                case GameModes.Timed:
                     needTutorial = ! DataManager.HasPlayedTimed();
                     break;
-                case 2:
+                case GameModes.Zen:
                     needTutorial = ! DataManager.HasPlayedZen();
                     break;
             }

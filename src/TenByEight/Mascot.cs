@@ -181,25 +181,25 @@ namespace TenByEight
 
 		public void DefaultMood()
 		{
-			// Game modes are 0 for endless, 1 for timed and 2 for relaxed. Idle passes true for
-			// the override, so returning to default also leaves the Lose mood.
+			// Idle passes true for the override, so returning to default also leaves the Lose
+			// mood.
 			switch (Game.Instance.Board.GameMode)
 			{
-				case 0:
+				case GameModes.Endless:
 					if (Game.Instance.Board.DangerInBottomRows(3))
 						ChangeMood(3, -1, false);
 					else
 						ChangeMood(0, -1, true);
 					break;
 
-				case 1:
+				case GameModes.Timed:
 					if (Game.Instance.Board.Timer <= 30)
 						ChangeMood(3, -1, false);
 					else
 						ChangeMood(0, -1, true);
 					break;
 
-				case 2:
+				case GameModes.Zen:
 					ChangeMood(0, -1, true);
 					break;
 			}

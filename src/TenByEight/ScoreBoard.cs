@@ -160,9 +160,9 @@ namespace TenByEight
 			UISystem.SetScene(scoreOverlay);
 			scoreOverlay.Visible = true;
 			Mascot.Instance.Visible = true;
-			endlessBoard.Visible = (Game.Instance.Board.GameMode == 0);
-			timedBoard.Visible = (Game.Instance.Board.GameMode == 1);
-			zenBoard.Visible = (Game.Instance.Board.GameMode == 2);
+			endlessBoard.Visible = (Game.Instance.Board.GameMode == GameModes.Endless);
+			timedBoard.Visible = (Game.Instance.Board.GameMode == GameModes.Timed);
+			zenBoard.Visible = (Game.Instance.Board.GameMode == GameModes.Zen);
 		}
 		
 		public void HideUI()
@@ -264,7 +264,7 @@ namespace TenByEight
 			}
 			
 			bool newCharDialog = false;
-			if (Game.Instance.Board.GameMode != 1)
+			if (Game.Instance.Board.GameMode != GameModes.Timed)
 			{
 				foreach (uint price in mascotPrices)
 				{

@@ -79,13 +79,13 @@ namespace TenByEightUI
 		{
 			switch (Game.Instance.Board.GameMode)
 			{
-			case 0:
+			case GameModes.Endless:
 				// The old image is disposed before the new one is assigned, which assumes the
 				// backdrop already holds an image.
 				Backdrop.Image.Dispose();
 				Backdrop.Image = new ImageAsset("/Application/assets/images/shopFrame.png");
 				break;
-			case 1:
+			case GameModes.Timed:
 				Backdrop.Image.Dispose();
 				Backdrop.Image = new ImageAsset("/Application/assets/images/optionsFrame.png");
 				break;

@@ -320,8 +320,7 @@ namespace TenByEightUI
         /// </summary>
         private void HomeButtonAction(object sender, TouchEventArgs e)
         {
-            // The mode is tested as an int, matching how Board.GameMode is stored.
-            bool endless = (TenByEight.Game.Instance.Board.GameMode == (int)GameModes.Endless);
+            bool endless = (TenByEight.Game.Instance.Board.GameMode == GameModes.Endless);
             HomeConfirmation dialog = new HomeConfirmation(endless);
 
             TenByEight.Support.SoundSystem.Instance.Play("swap.wav", 1f);
@@ -404,7 +403,7 @@ namespace TenByEightUI
         private void RefreshPanelColor()
         {
             switch (TenByEight.Game.Instance.Board.GameMode) {
-            case (int)GameModes.Endless:
+            case GameModes.Endless:
                 // The old ImageAsset is disposed before the new one is assigned. This relies on
                 // ImageBox_1.Image not being null, which holds because InitializeWidget always
                 // assigns it.
@@ -412,12 +411,12 @@ namespace TenByEightUI
                 ImageBox_1.Image = new ImageAsset("/Application/assets/images/pauseFrameEndless.png");
                 break;
 
-            case (int)GameModes.Timed:
+            case GameModes.Timed:
                 ImageBox_1.Image.Dispose();
                 ImageBox_1.Image = new ImageAsset("/Application/assets/images/pauseFrame.png");
                 break;
 
-            case (int)GameModes.Zen:
+            case GameModes.Zen:
                 ImageBox_1.Image.Dispose();
                 ImageBox_1.Image = new ImageAsset("/Application/assets/images/pauseFrameZen.png");
                 break;

@@ -279,21 +279,21 @@ namespace TenByEightUI
 		
 		private void endlessButtonAction(object sender, TouchEventArgs e)
 		{
-			// Each mode button passes its own fixed index to StartGame, and the sound plays after
+			// Each mode button passes its own mode to StartGame, and the sound plays after
 			// the game is asked to start.
-			TenByEight.Game.Instance.StartGame(0, false);
+			TenByEight.Game.Instance.StartGame(TenByEight.GameModes.Endless, false);
 TenByEight.Support.SoundSystem.Instance.Play("swap.wav", 1f);
 		}
 		
 		private void timedButtonAction(object sender, TouchEventArgs e)
 		{
-			TenByEight.Game.Instance.StartGame(1, false);
+			TenByEight.Game.Instance.StartGame(TenByEight.GameModes.Timed, false);
 TenByEight.Support.SoundSystem.Instance.Play("swap.wav", 1f);
 		}
 		
 		private void zenButtonAction(object sender, TouchEventArgs e)
 		{
-			TenByEight.Game.Instance.StartGame(2, false);
+			TenByEight.Game.Instance.StartGame(TenByEight.GameModes.Zen, false);
 TenByEight.Support.SoundSystem.Instance.Play("swap.wav", 1f);
 		}
 		
@@ -306,7 +306,7 @@ TenByEight.Support.SoundSystem.Instance.Play("swap.wav", 1f);
 		
 		private void tutorialButtonAction(object sender, TouchEventArgs e)
 		{
-			TenByEight.Game.Instance.StartTutorial(4);
+			TenByEight.Game.Instance.StartTutorial(TenByEight.GameModes.FullTutorial);
 TenByEight.Support.SoundSystem.Instance.Play("swap.wav", 1f);
 		}
 	}

@@ -368,23 +368,23 @@ namespace TenByEightUI
 			switch (type)
 			{
 				// Stone intro runs from 1 to the end, skipping only the welcome slide.
-				case (int)GameModes.FullTutorial:
+				case GameModes.FullTutorial:
 				minSlide = 1;
 				maxSlide = slides.Count-1;
 				break;
-				case (int)GameModes.IntroTutorial:
+				case GameModes.IntroTutorial:
 				minSlide = 0;
 				maxSlide = 17;
 				break;
-				case (int)GameModes.Endless:
+				case GameModes.Endless:
 				minSlide = 22;
 				maxSlide = 25;
 				break;
-				case (int)GameModes.Timed:
+				case GameModes.Timed:
 				minSlide = 18;
 				maxSlide = 19;
 				break;
-				case (int)GameModes.Zen:
+				case GameModes.Zen:
 				minSlide = 20;
 				maxSlide = 21;
 				break;
@@ -496,18 +496,18 @@ namespace TenByEightUI
 			TenByEight.Game.Instance.Tut.LoadGraphic(-1);
 			switch (tutorialType)
 			{
-			case (int)GameModes.IntroTutorial:
-			case (int)GameModes.FullTutorial:
+			case GameModes.IntroTutorial:
+			case GameModes.FullTutorial:
 				Game.Instance.StartTitle(true);
 				break;
-			case (int)GameModes.Timed:
-				Game.Instance.StartGame((int)GameModes.Timed, true);
+			case GameModes.Timed:
+				Game.Instance.StartGame(GameModes.Timed, true);
 				break;
-			case (int)GameModes.Zen:
-				Game.Instance.StartGame((int)GameModes.Zen, true);
+			case GameModes.Zen:
+				Game.Instance.StartGame(GameModes.Zen, true);
 				break;
-			case (int)GameModes.Endless:
-				Game.Instance.StartGame((int)GameModes.Endless, true);
+			case GameModes.Endless:
+				Game.Instance.StartGame(GameModes.Endless, true);
 				break;
 			}
 			
