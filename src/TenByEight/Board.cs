@@ -205,7 +205,7 @@ namespace TenByEight
 				tiles[i].StopAllActions();
 				tiles[i].Rotation = 0.0f;
 				tiles[i].Position = GetPositionAtCoordinates(coordinates.X, coordinates.Y);
-				tiles[i].SetType(-1);
+				tiles[i].SetType(TileTypes.Blank);
 			}
 			RefillBoard();
 
@@ -553,13 +553,13 @@ namespace TenByEight
 			foreach (Tile t in tiles)
 			{
 				//it's a pencil
-				if (t.Type == 1)
+				if (t.Type == TileTypes.Star)
 				{
 					int enclosedType = EnclosedBySingleType(t);
 
 					// A star enclosed by stars is ignored, and each type is queued at most once.
 					// The star itself is added so it clears along with the sequence.
-					if (enclosedType != -1 && enclosedType != 1 && !superclearQueue.Contains(enclosedType))
+					if (enclosedType != -1 && enclosedType != TileTypes.Star && !superclearQueue.Contains(enclosedType))
 					{
 						superclearQueue.Enqueue(enclosedType);
 						if(!currentSequence.ContainsTile(t))
@@ -602,9 +602,9 @@ namespace TenByEight
 				{
 					Tile currentTile = GetTileAtCoordinates(x, y);
 
-					// This skips empty (-1), stone (0) and star (1) tiles, and tiles already
-					// visited or already decided by an earlier fill.
-					if (currentTile.Type != -1 && currentTile.Type != 0 && currentTile.Type != 1 && !currentTile.checkedFlag && currentTile.willFormStar == 0)
+					// This skips empty, stone and star tiles, and tiles already visited or already
+					// decided by an earlier fill.
+					if (currentTile.Type != TileTypes.Blank && currentTile.Type != TileTypes.Danger && currentTile.Type != TileTypes.Star && !currentTile.checkedFlag && currentTile.willFormStar == 0)
 					{
 						if (IsInsideLoop(currentTile, true))
 						{
@@ -662,7 +662,7 @@ namespace TenByEight
 						if (neighbor != null)
 						{
 							//if the type is not a wall and the tile is not already designated to create a star
-							if (neighbor.Type != -1 && neighbor.willFormStar == 0)
+							if (neighbor.Type != TileTypes.Blank && neighbor.willFormStar == 0)
 							{
 								neighbors.Add(neighbor);
 							}
@@ -689,7 +689,7 @@ namespace TenByEight
 
 					Tile t = GetTileAtCoordinates(x, y);
 
-					if (t.Type == 0)
+					if (t.Type == TileTypes.Danger)
 					{
 
 						//set checked for all other tiles except the current one.
@@ -700,8 +700,8 @@ namespace TenByEight
 							cleared = true;
 							ExplodeTile(t);
 							LaserExplodeTile(t);
-							IncrementTilesCleared(0);
-							t.SetType(-1);
+							IncrementTilesCleared(TileTypes.Danger);
+							t.SetType(TileTypes.Blank);
 
 							SoundSystem.Instance.PlayNoClobber("garbagecrack.wav");
 							SoundSystem.Instance.PlayNoClobber("laser.wav");
@@ -755,7 +755,7 @@ namespace TenByEight
 						if (neighbor != null)
 						{
 							//if the type is not empty
-							if (neighbor.Type != -1)
+							if (neighbor.Type != TileTypes.Blank)
 							{
 
 								//if the neighbor tile is the same as the given tile, or say, we don't care about the type
@@ -874,7 +874,7 @@ namespace TenByEight
 				{
 					Tile tile = GetTileAtCoordinates(x, y);
 
-					if (tile.Type == -1)
+					if (tile.Type == TileTypes.Blank)
 					{
 						atBottom = true;
 
@@ -902,7 +902,7 @@ namespace TenByEight
 				{
 					Tile tile = GetTileAtCoordinates(x, y);
 
-					if (tile.Type == -1)
+					if (tile.Type == TileTypes.Blank)
 					{
 						tile.AddToFallQueue(numberOfTilesToAnimate);
 					}
@@ -927,7 +927,7 @@ namespace TenByEight
 			{
 				Tile bottomTile = GetTileAtCoordinates(x, 0);
 
-				if (bottomTile.Type == 0)
+				if (bottomTile.Type == TileTypes.Danger)
 					foundDanger = true;
 			}
 
@@ -950,7 +950,7 @@ namespace TenByEight
 				{
 					Tile bottomTile = GetTileAtCoordinates(y, x);
 
-					if (bottomTile.Type == 0)
+					if (bottomTile.Type == TileTypes.Danger)
 						foundDanger = true;
 				}
 			}
@@ -1063,7 +1063,7 @@ namespace TenByEight
 
 			foreach(Tile t in tiles)
 			{
-				t.SetType(-1);
+				t.SetType(TileTypes.Blank);
 			}
 		}
 
@@ -1090,7 +1090,7 @@ namespace TenByEight
 
 					for (int y = 0; y < boardSize.Y-1; y++)
 					{
-						if (GetTileAtCoordinates(x, y).Type == -1 && GetTileAtCoordinates(x, y+1).Type != -1)
+						if (GetTileAtCoordinates(x, y).Type == TileTypes.Blank && GetTileAtCoordinates(x, y+1).Type != TileTypes.Blank)
 						{
 							SwapTileIndices(GetTileAtCoordinates(x, y), GetTileAtCoordinates(x, y+1));
 							swapped = true;
@@ -1114,22 +1114,22 @@ namespace TenByEight
 
 			switch (tileType)
 			{
-				case 5: //circle
+				case TileTypes.Circle:
 					circlesCleared++;
 					break;
-				case 4: //cross
+				case TileTypes.X: //cross
 					crossesCleared++;
 					break;
-				case 3: //square
+				case TileTypes.Square:
 					squaresCleared++;
 					break;
-				case 2: //triangle
+				case TileTypes.Triangle:
 					trianglesCleared++;
 					break;
-				case 1: //star
+				case TileTypes.Star:
 					starsCleared++;
 					break;
-				case 0: //stone
+				case TileTypes.Danger: //stone
 					stonesDestroyed++;
 					break;
 			}
@@ -1247,7 +1247,7 @@ namespace TenByEight
 					seq.Add (new CallFunc (() => SoundSystem.Instance.Play("clear5.wav")));
 				}
 
-				if(tile.Type == 1)
+				if(tile.Type == TileTypes.Star)
 				{
 					seq.Add(new CallFunc(() => SoundSystem.Instance.Play("starclear.wav", 1.0f)));
 				}

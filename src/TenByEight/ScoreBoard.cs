@@ -188,7 +188,7 @@ namespace TenByEight
 			else
 				tempScore += additionalTileValue;
 			
-			if (tile.Type == 1)
+			if (tile.Type == TileTypes.Star)
 			{
 				talliedStars++;
 				starMultiplier = starBonus[System.Math.Min(talliedStars, (uint)starBonus.Length) - 1];

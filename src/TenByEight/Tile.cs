@@ -87,8 +87,7 @@ namespace TenByEight
             AddChild(sprite);
             AddChild(starSprite);
             
-            // A new tile starts blank (type -1).
-            SetType(-1);
+            SetType(TileTypes.Blank);
             fallQueue = 0;
             spawnOffset = 0;
             checkedFlag = false;
@@ -119,12 +118,12 @@ namespace TenByEight
 
 			if (probability < dangerProbability)
             {
-                SetType(0);
+                SetType(TileTypes.Danger);
                 SoundSystem.Instance.PlayNoClobber("garbagespawn.wav");
             }
             else if (probability < dangerProbability + starProbability)
             {
-                SetType(1);
+                SetType(TileTypes.Star);
             }
             else
             {
@@ -141,14 +140,14 @@ namespace TenByEight
         {
             type = newType;
             sprite.TileIndex2D = new Vector2i(0, type + 1);
-            sprite.Visible = (type != -1);
-            starSprite.Visible = (type == 1);
+            sprite.Visible = (type != TileTypes.Blank);
+            starSprite.Visible = (type == TileTypes.Star);
         }
 
         //Turns clump of 4, 5 or 6 tiles into a star.
         public void FormStar()
         {
-            SetType(1);
+            SetType(TileTypes.Star);
             SoundSystem.Instance.Play("star.wav");
             SpinStar();
 
@@ -176,7 +175,7 @@ namespace TenByEight
         {
             if (fallQueue > 0)
             {
-                if (type == -1)
+                if (type == TileTypes.Blank)
                 {
                     Position += new Vector2(0.0f, spawnOffset * Board.TileSize);
                     RandomizeType();
@@ -215,7 +214,7 @@ namespace TenByEight
                 }
             }
 
-            if (type == 1)
+            if (type == TileTypes.Star)
             {
                 float restSpeed = (sprite.TileIndex2D.X == 0) ? baseStarRotateSpeed : baseStarRotateSpeedHighlighted;
                 starRotateSpeed += (restSpeed - starRotateSpeed) * 4.0f * dt;
@@ -255,11 +254,11 @@ namespace TenByEight
         public void HighlightOn()
         {
             // Garbage (type 0) never highlights or gleams.
-            if (type != 0)
+            if (type != TileTypes.Danger)
             {
                 sprite.TileIndex2D.X = 1;
                 
-                if (type == 1)
+                if (type == TileTypes.Star)
                 {
                     SoundSystem.Instance.Play("starchain.wav");
                     SpinStar();
@@ -269,7 +268,7 @@ namespace TenByEight
         
         public void HighlightOff()
         {
-            if (type != 0)
+            if (type != TileTypes.Danger)
             {
                 sprite.TileIndex2D.X = 0;
                 gleaming = false;
@@ -279,7 +278,7 @@ namespace TenByEight
         public void Clear()
         {
             Game.Instance.Board.ExplodeTile(this);
-            SetType(-1);
+            SetType(TileTypes.Blank);
         }
 
         public void Tally()
@@ -301,7 +300,7 @@ namespace TenByEight
 
         public void Gleam()
         {
-            if (type != 0)
+            if (type != TileTypes.Danger)
             {
                 gleaming = true;
                 //Reset the timer.

@@ -93,7 +93,7 @@ namespace TenByEight
 				{
 					// A matching second tile sets SwapLock, so from then on a mismatched first
 					// tile can no longer trigger a swap.
-					if (tiles[0].Type != 0)
+					if (tiles[0].Type != TileTypes.Danger)
 					{
 						SwapLock = true;
 						tiles[0].HighlightOn();
@@ -111,9 +111,9 @@ namespace TenByEight
 			}
 			else if (!tiles.Contains(tile))
 			{
-				if (CurrentType() == 1)
+				if (CurrentType() == TileTypes.Star)
 				{
-					if (tile.Type == 1)
+					if (tile.Type == TileTypes.Star)
 					{
 						tiles.Add(tile);
 						tile.HighlightOn();
@@ -125,7 +125,7 @@ namespace TenByEight
 					
 						sequenceChanged = true;
 					}
-					else if (tile.Type != 0)
+					else if (tile.Type != TileTypes.Danger)
 					{
 						tiles.Add(tile);
 						tile.HighlightOn();
@@ -152,7 +152,7 @@ namespace TenByEight
 						
 						sequenceChanged = true;
 					}
-					else if (MatchLength() >= minMatchLength && (tile.Type == 1))
+					else if (MatchLength() >= minMatchLength && (tile.Type == TileTypes.Star))
 					{
 						tiles.Add(tile);
 						tile.HighlightOn();
@@ -309,7 +309,7 @@ namespace TenByEight
 				int index = tiles.Count - 1;
 				int type = tiles[index].Type;
 				
-				if (type == 1)
+				if (type == TileTypes.Star)
 				{
 					return minMatchLength;
 				}

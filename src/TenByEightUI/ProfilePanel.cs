@@ -318,12 +318,12 @@ namespace TenByEightUI
 				li.NumberLabel.Text = listItemNumberStr[item.Index];
 				
 				//Left id stuff
-				if(leftImage[item.Index] == 1)
+				if(leftImage[item.Index] == TenByEight.TileTypes.Star)
 				{
 					li.LeftIcon.Image = starIcon;
 					li.LeftIcon.Visible = true;
 				}
-				else if(leftImage[item.Index] == 0)
+				else if(leftImage[item.Index] == TenByEight.TileTypes.Danger)
 				{
 					li.LeftIcon.Image = stoneIcon;
 					li.LeftIcon.Visible = true;
@@ -396,27 +396,27 @@ namespace TenByEightUI
 			// Ties keep the earlier shape, since each check uses a strict "greater than": circles
 			// beat crosses, then squares, then triangles. For example, circles 5, crosses 5,
 			// squares 3 gives circle.
-			int favorite = 5;
+			int favorite = TenByEight.TileTypes.Circle;
 			uint best = profile.circles;
 			
-			if(profile.crosses > best) { favorite = 4; best = profile.crosses; }
-			if(profile.squares > best) { favorite = 3; best = profile.squares; }
+			if(profile.crosses > best) { favorite = TenByEight.TileTypes.X; best = profile.crosses; }
+			if(profile.squares > best) { favorite = TenByEight.TileTypes.Square; best = profile.squares; }
 			// best is not updated here because triangles is the last shape compared.
-			if(profile.triangles > best) favorite = 2;
+			if(profile.triangles > best) favorite = TenByEight.TileTypes.Triangle;
 			
 			ImageAsset answer = null;
 			switch(favorite)
 			{
-			case 5:
+			case TenByEight.TileTypes.Circle:
 				answer = circleIcon;
 				break;
-			case 4:
+			case TenByEight.TileTypes.X:
 				answer = crossIcon;
 				break;
-			case 3:
+			case TenByEight.TileTypes.Square:
 				answer = squareIcon;
 				break;
-			case 2:
+			case TenByEight.TileTypes.Triangle:
 				answer = triangleIcon;
 				break;
 			}
