@@ -297,7 +297,7 @@ namespace TenByEight
 					timer = 0.0f;
 					dangerProbability = 0.07;
 					starProbability = 0.07;
-					Game.Instance.ChangeBGColor(1);
+					Game.Instance.ChangeBGColor(BackgroundColors.Green);
 
 					break;
 				case GameModes.Timed:
@@ -319,7 +319,7 @@ namespace TenByEight
 						starProbability = (double)starPercentageRange / 100.0;
 					}
 
-					Game.Instance.ChangeBGColor(2);
+					Game.Instance.ChangeBGColor(BackgroundColors.Orange);
 
 					break;
 				case GameModes.Zen:
@@ -327,7 +327,7 @@ namespace TenByEight
 					timer = 0.0f;
 					dangerProbability = 0.0;
 					starProbability = 0.04;
-					Game.Instance.ChangeBGColor(3);
+					Game.Instance.ChangeBGColor(BackgroundColors.Purple);
 
 					break;
 
@@ -1020,7 +1020,7 @@ namespace TenByEight
 				}
 				RunAction(seq);
 
-				Mascot.Instance.ChangeMood(5, -1, false);
+				Mascot.Instance.ChangeMood(MascotMoods.Lose, -1, false);
 
 				Game.Instance.bg.RandomizeHorizontalDirection();
 			}
@@ -1527,7 +1527,7 @@ namespace TenByEight
 					touchLength += dt;
 					if (touchLength > 2.0f)
 					{
-						Mascot.Instance.ChangeMood(4, 1, false);
+						Mascot.Instance.ChangeMood(MascotMoods.Thinking, 1, false);
 
 					}
 

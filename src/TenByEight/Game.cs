@@ -130,7 +130,7 @@ namespace TenByEight
             SoundSystem.Instance.PreloadCache();
 
             OptionsSaveData data = DataManager.LoadOptions();
-            // With no saved options, music and sound stay on and mascot 4 is used as the default.
+            // With no saved options, music and sound stay on and the cat mascot is the default.
             if( data != null)
             {
                 if( ! data.musicOn)
@@ -146,7 +146,7 @@ namespace TenByEight
             }
             else
             {
-                Mascot.Instance.LoadMascot(4);
+                Mascot.Instance.LoadMascot(Mascots.Cat);
             }
 
             //Set up gamescene.

@@ -132,7 +132,7 @@ namespace TenByEight
 		/// </summary>
 		public void ChangeMood(int mood, float moodLength = 2.0f, bool overrideLoseMood = false)
 		{
-			if (currentMood == 5 && !overrideLoseMood)
+			if (currentMood == MascotMoods.Lose && !overrideLoseMood)
 				return;
 
 			//If we are in the mood already
@@ -143,7 +143,7 @@ namespace TenByEight
 			}
 
 			//If happy mood, restart anim.
-			if(mood == 2)
+			if(mood == MascotMoods.VeryHappy)
 			{
 				frame = 0;
 				frameTime = 0;
@@ -173,7 +173,7 @@ namespace TenByEight
 		{
 			// Only the two state-driven moods are refreshed; a timed mood such as Happy is left
 			// until its timer runs out.
-			if (currentMood == 0 || currentMood == 3)
+			if (currentMood == MascotMoods.Idle || currentMood == MascotMoods.Anxious)
 			{
 				DefaultMood();
 			}
@@ -187,20 +187,20 @@ namespace TenByEight
 			{
 				case GameModes.Endless:
 					if (Game.Instance.Board.DangerInBottomRows(3))
-						ChangeMood(3, -1, false);
+						ChangeMood(MascotMoods.Anxious, -1, false);
 					else
-						ChangeMood(0, -1, true);
+						ChangeMood(MascotMoods.Idle, -1, true);
 					break;
 
 				case GameModes.Timed:
 					if (Game.Instance.Board.Timer <= 30)
-						ChangeMood(3, -1, false);
+						ChangeMood(MascotMoods.Anxious, -1, false);
 					else
-						ChangeMood(0, -1, true);
+						ChangeMood(MascotMoods.Idle, -1, true);
 					break;
 
 				case GameModes.Zen:
-					ChangeMood(0, -1, true);
+					ChangeMood(MascotMoods.Idle, -1, true);
 					break;
 			}
 		}

@@ -256,11 +256,11 @@ namespace TenByEight
 			
 			if (talliedTiles > 30)
 			{
-				Mascot.Instance.ChangeMood(2, 3, false);
+				Mascot.Instance.ChangeMood(MascotMoods.VeryHappy, 3, false);
 			}
 			else
 			{
-				Mascot.Instance.ChangeMood(2, 1, false);
+				Mascot.Instance.ChangeMood(MascotMoods.VeryHappy, 1, false);
 			}
 			
 			bool newCharDialog = false;
@@ -357,9 +357,9 @@ namespace TenByEight
 		}
 		
 		/// <summary>
-		/// Edges 0 and 1 and edges 2 and 3 pair up. The first tile completing a pair sets 4x or 3x,
-		/// or 7x if both pairs are touched. Later tiles on an edge change nothing, and atPosition
-		/// is unused.
+		/// Left and right, and top and bottom, pair up. The first tile completing a pair sets 4x or
+		/// 3x, or 7x if both pairs are touched. Later tiles on an edge change nothing, and
+		/// atPosition is unused.
 		/// </summary>
 		public void TouchedEdge(int edge, Vector2 atPosition)
 		{
@@ -367,41 +367,41 @@ namespace TenByEight
 			
 			switch (edge)
 			{
-			case 0:
-				count = ++edgeTiles[0];
-				if (count == 1 && edgeTiles[1] > 0)
+			case Edge.Left:
+				count = ++edgeTiles[Edge.Left];
+				if (count == 1 && edgeTiles[Edge.Right] > 0)
 				{
-					if (edgeTiles[2] > 0 && edgeTiles[3] > 0)
+					if (edgeTiles[Edge.Top] > 0 && edgeTiles[Edge.Bottom] > 0)
 						edgeMultiplier = 7f;
 					else
 						edgeMultiplier = 4f;
 				}
 				break;
-			case 1:
-				count = ++edgeTiles[1];
-				if (count == 1 && edgeTiles[0] > 0)
+			case Edge.Right:
+				count = ++edgeTiles[Edge.Right];
+				if (count == 1 && edgeTiles[Edge.Left] > 0)
 				{
-					if (edgeTiles[2] > 0 && edgeTiles[3] > 0)
+					if (edgeTiles[Edge.Top] > 0 && edgeTiles[Edge.Bottom] > 0)
 						edgeMultiplier = 7f;
 					else
 						edgeMultiplier = 4f;
 				}
 				break;
-			case 2:
-				count = ++edgeTiles[2];
-				if (count == 1 && edgeTiles[3] > 0)
+			case Edge.Top:
+				count = ++edgeTiles[Edge.Top];
+				if (count == 1 && edgeTiles[Edge.Bottom] > 0)
 				{
-					if (edgeTiles[0] > 0 && edgeTiles[1] > 0)
+					if (edgeTiles[Edge.Left] > 0 && edgeTiles[Edge.Right] > 0)
 						edgeMultiplier = 7f;
 					else
 						edgeMultiplier = 3f;
 				}
 				break;
-			case 3:
-				count = ++edgeTiles[3];
-				if (count == 1 && edgeTiles[2] > 0)
+			case Edge.Bottom:
+				count = ++edgeTiles[Edge.Bottom];
+				if (count == 1 && edgeTiles[Edge.Top] > 0)
 				{
-					if (edgeTiles[0] > 0 && edgeTiles[1] > 0)
+					if (edgeTiles[Edge.Left] > 0 && edgeTiles[Edge.Right] > 0)
 						edgeMultiplier = 7f;
 					else
 						edgeMultiplier = 3f;

@@ -259,11 +259,11 @@ namespace TenByEight
 				
 				if (tiles.Count > 30)
 				{
-					Mascot.Instance.ChangeMood(2, -1, false);
+					Mascot.Instance.ChangeMood(MascotMoods.VeryHappy, -1, false);
 				}
 				else if (tiles.Count > 2)
 				{
-					Mascot.Instance.ChangeMood(1, -1, false);
+					Mascot.Instance.ChangeMood(MascotMoods.Happy, -1, false);
 				}
 				else
 				{

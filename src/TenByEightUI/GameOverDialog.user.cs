@@ -67,7 +67,7 @@ namespace TenByEightUI
 			// dialog hides without a screen change.
 			if (Game.Instance.Board.IsGameOver) {	
 				SoundSystem.Instance.Play ("swap.wav", 1f);
-				Game.Instance.ChangeBGColor (2);
+				Game.Instance.ChangeBGColor (BackgroundColors.Orange);
 				Game.Instance.StartTitle (false);
 			}
 		}

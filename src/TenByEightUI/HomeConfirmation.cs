@@ -241,9 +241,9 @@ namespace TenByEightUI
 			// The caller decides whether saving is offered; with false the dialog starts in the
 			// plain quit state and never reaches states 2 or 3.
 			if (promptSave)
-				SetState(1);
+				SetState(ConfirmationState.SaveAndQuit);
 			else
-				SetState(0);
+				SetState(ConfirmationState.Quit);
 				
 
 			// Default effect name not use.
@@ -262,20 +262,20 @@ namespace TenByEightUI
 		{		
 			switch (state)
 			{
-			case 0: // return to title
+			case ConfirmationState.Quit: // return to title
 				ReturnToTitle(false);
 				break;
 				
-			case 1: // save and return to title
+			case ConfirmationState.SaveAndQuit: // save and return to title
 				ReturnToTitle(true);
 				break;
 				
 			// Yes here does not quit yet; it asks a second time before the endless game is erased.
-			case 2: // discard and return to title confirmation
-				SetState(3);
+			case ConfirmationState.QuitWithoutSaving: // discard and return to title confirmation
+				SetState(ConfirmationState.ResetGame);
 				break;
 				
-			case 3: // really return to title
+			case ConfirmationState.ResetGame: // really return to title
 				ReturnToTitle(false);
 				break;
 			}
@@ -288,9 +288,9 @@ namespace TenByEightUI
 		/// </summary>
 		private void NoButtonAction(object sender, TouchEventArgs e)
 		{
-			if (state == 1)
+			if (state == ConfirmationState.SaveAndQuit)
 			{
-				SetState(2);
+				SetState(ConfirmationState.QuitWithoutSaving);
 			}
 			else
 			{
@@ -325,7 +325,7 @@ namespace TenByEightUI
 			// Resumes the director, which the pause menu is expected to have paused, so the title
 			// screen runs.
 			Sce.PlayStation.HighLevel.GameEngine2D.Director.Instance.Resume();
-			Game.Instance.ChangeBGColor(2);
+			Game.Instance.ChangeBGColor(BackgroundColors.Orange);
 			SoundSystem.Instance.Play("swap.wav", 1.0f);
 			// The pause menu is closed too when one was handed in through SetPauseDialog; without
 			// it the pause menu would stay open over the title.
@@ -341,19 +341,19 @@ namespace TenByEightUI
 			state = newState;
 			switch (state)
 			{
-			case 0: // return to title
+			case ConfirmationState.Quit: // return to title
 				TextLabel.Text = "Sure you want to quit?";
 				break;
 				
-			case 1: // save and return to title
+			case ConfirmationState.SaveAndQuit: // save and return to title
 				TextLabel.Text = "Save and quit?";
 				break;
 				
-			case 2: // discard and return to title confirmation
+			case ConfirmationState.QuitWithoutSaving: // discard and return to title confirmation
 				TextLabel.Text = "Quit without saving?";
 				break;
 				
-			case 3: // really return to title
+			case ConfirmationState.ResetGame: // really return to title
 				 TextLabel.Text = "Your game data will not be saved. OK?";
 				 break;
 			}

@@ -241,9 +241,7 @@ namespace TenByEightUI
 			this.optionsPanel.Visible = true;
 			this.profilePanel.Visible = false;
 			this.shopPanel.Visible = false;
-			// The options tab and the back button both pass 2 to ChangeBGColor. Profile passes 0
-			// and shop passes 1.
-			TenByEight.Game.Instance.ChangeBGColor(2);
+			TenByEight.Game.Instance.ChangeBGColor(TenByEight.BackgroundColors.Orange);
 		}
 
 		private void profileButtonAction(object sender, TouchEventArgs e)
@@ -255,7 +253,7 @@ namespace TenByEightUI
 			this.optionsPanel.Visible = false;
 			this.profilePanel.Visible = true;
 			this.shopPanel.Visible = false;
-			TenByEight.Game.Instance.ChangeBGColor(0);
+			TenByEight.Game.Instance.ChangeBGColor(TenByEight.BackgroundColors.Blue);
 		}
 		private void shopButtonAction(object sender, TouchEventArgs e)
 		{
@@ -266,7 +264,7 @@ namespace TenByEightUI
 			this.optionsPanel.Visible = false;
 			this.profilePanel.Visible = false;
 			this.shopPanel.Visible = true;
-			TenByEight.Game.Instance.ChangeBGColor(1);
+			TenByEight.Game.Instance.ChangeBGColor(TenByEight.BackgroundColors.Green);
 		}
 		/// <summary>
 		/// Switches to a new title screen before playing the sound. Because the sound and colour
@@ -277,7 +275,7 @@ namespace TenByEightUI
 		{
 			UISystem.SetScene(new TitleScreenUI());
             TenByEight.Support.SoundSystem.Instance.Play("swap.wav", 1.0f);
-			TenByEight.Game.Instance.ChangeBGColor(2);
+			TenByEight.Game.Instance.ChangeBGColor(TenByEight.BackgroundColors.Orange);
 		}
 
 	}

@@ -137,19 +137,19 @@ namespace TenByEightUI
 			// the mascot code compared against Mascot.Instance.CurrentMascot.
 			mascotItems = new List<MascotItem>()
 			{
-				new MascotItem("Drippy", 0, 4), 
-				new MascotItem("Tuffy", 0, 1),
-				new MascotItem("Alien Freak Blue", 1000, 2),
-				new MascotItem("Alien Freak Red", 10000, 3),
-				new MascotItem("Steeley", 30000, 10),
-				new MascotItem("Octopus", 50000, 8),
-				new MascotItem("Stone", 75000, 11),
-				new MascotItem("Cloak", 100000, 6),
-				new MascotItem("Robot", 150000, 9),
-				new MascotItem("Trackie", 250000, 12),
-				new MascotItem("Manatops", 350000, 7),
-				new MascotItem("Captain Ahab 20XX", 1000000, 5),
-				new MascotItem("The Last Human", 1500000, 0)
+				new MascotItem("Drippy", 0, TenByEight.Mascots.Cat), 
+				new MascotItem("Tuffy", 0, TenByEight.Mascots.Tuffy),
+				new MascotItem("Alien Freak Blue", 1000, TenByEight.Mascots.FreakBlue),
+				new MascotItem("Alien Freak Red", 10000, TenByEight.Mascots.FreakRed),
+				new MascotItem("Steeley", 30000, TenByEight.Mascots.Steeley),
+				new MascotItem("Octopus", 50000, TenByEight.Mascots.Octopus),
+				new MascotItem("Stone", 75000, TenByEight.Mascots.Stone),
+				new MascotItem("Cloak", 100000, TenByEight.Mascots.Cloak),
+				new MascotItem("Robot", 150000, TenByEight.Mascots.Robot),
+				new MascotItem("Trackie", 250000, TenByEight.Mascots.Trackie),
+				new MascotItem("Manatops", 350000, TenByEight.Mascots.Manatops),
+				new MascotItem("Captain Ahab 20XX", 1000000, TenByEight.Mascots.Ahab),
+				new MascotItem("The Last Human", 1500000, TenByEight.Mascots.Zig)
 			};
 			
 			
