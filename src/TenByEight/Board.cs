@@ -316,7 +316,7 @@ namespace TenByEight
 						// Random.Next's upper bound is exclusive, so this yields 21 or 22, giving
 						// a probability of 0.21 or 0.22.
 						var starPercentageRange = Game.Instance.Random.Next(21, 23);
-						starProbability = (double)starPercentageRange / 100.0;
+						starProbability = starPercentageRange / 100.0;
 					}
 
 					Game.Instance.ChangeBGColor(BackgroundColors.Orange);
@@ -393,8 +393,7 @@ namespace TenByEight
 			float xAdjusted = TileSize * x;
 			float yAdjusted = TileSize * y;
 
-			Vector2 result = new Vector2(xAdjusted, yAdjusted) + tilesOffset;
-			return result;
+			return new Vector2(xAdjusted, yAdjusted) + tilesOffset;
 		}
 
 		public Vector2i GetCoordinatesAtPosition(Vector2 position)
@@ -429,8 +428,7 @@ namespace TenByEight
 			// Tiles are stored row-major: index = y * boardSize.X + x, so on a 10-wide board (5,
 			// 2) is index 25. Out-of-range x or y returns null rather than wrapping into the next
 			// row.
-			Tile t = tiles[y * boardSize.X + x];
-			return t;
+			return tiles[y * boardSize.X + x];
 		}
 
 		public Vector2i GetCoordinatesFromIndex(int index)
@@ -608,8 +606,6 @@ namespace TenByEight
 					{
 						if (IsInsideLoop(currentTile, true))
 						{
-							Vector2i coordinates = GetCoordinatesOfTile(currentTile);
-
 							FormStarClusterFromTile(currentTile);
 
 						}

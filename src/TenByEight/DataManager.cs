@@ -69,8 +69,7 @@ namespace TenByEight
 		{
 			// This cast throws InvalidCastException if the file holds a different type; a missing
 			// file gives null.
-			OptionsSaveData currentData = (OptionsSaveData)DeserializeObject(optionsFilepath);
-			return currentData;
+			return (OptionsSaveData)DeserializeObject(optionsFilepath);
 		}
 
 		public static void SaveEndlessGame(int[] tiles)
@@ -90,9 +89,7 @@ namespace TenByEight
 
 		public static EndlessSaveGame LoadEndlessGame()
 		{
-			EndlessSaveGame savedData = (EndlessSaveGame)DeserializeObject(endlessFilepath);
-
-			return savedData;
+			return (EndlessSaveGame)DeserializeObject(endlessFilepath);
 		}
 
 		public static void EraseEndlessGame()
@@ -107,9 +104,7 @@ namespace TenByEight
 
 		public static ProfileSaveData LoadStats()
 		{
-			ProfileSaveData savedData = (ProfileSaveData)DeserializeObject(profileFilepath);
-
-			return savedData;
+			return (ProfileSaveData)DeserializeObject(profileFilepath);
 		}
 
 		/// <summary>

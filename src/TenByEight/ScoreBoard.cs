@@ -70,22 +70,20 @@ namespace TenByEight
 			
 			// Mascot unlock thresholds against the lifetime total. The two zero entries can never
 			// be crossed, because the uint total is never below zero.
-			List<uint> prices = new List<uint>();
-			prices.Add(0);
-			prices.Add(0);
-			prices.Add(1000);
-			prices.Add(10000);
-			prices.Add(30000);
-			prices.Add(50000);
-			prices.Add(75000);
-			prices.Add(100000);
-			prices.Add(150000);
-			prices.Add(250000);
-			prices.Add(350000);
-			prices.Add(1000000);
-			prices.Add(1500000);
-			
-			mascotPrices = prices;
+			mascotPrices = new List<uint>();
+			mascotPrices.Add(0);
+			mascotPrices.Add(0);
+			mascotPrices.Add(1000);
+			mascotPrices.Add(10000);
+			mascotPrices.Add(30000);
+			mascotPrices.Add(50000);
+			mascotPrices.Add(75000);
+			mascotPrices.Add(100000);
+			mascotPrices.Add(150000);
+			mascotPrices.Add(250000);
+			mascotPrices.Add(350000);
+			mascotPrices.Add(1000000);
+			mascotPrices.Add(1500000);
 			
 			Name = "Score Board";
 			
@@ -129,7 +127,7 @@ namespace TenByEight
 			ProfileSaveData zenStats = DataManager.LoadStats();
 			if (zenStats != null)
 			{
-				previousTotalScore = (uint)zenStats.totalScore;
+				previousTotalScore = zenStats.totalScore;
 			}
 			else
 			{
@@ -245,7 +243,7 @@ namespace TenByEight
 			if (mult.Equals(0f))
 				mult = 1f;
 			
-			tempScore = (uint)System.Math.Floor((float)tempScore * mult);
+			tempScore = (uint)System.Math.Floor(tempScore * mult);
 			
 			if (tempScore != 0)
 			{

@@ -53,8 +53,7 @@ namespace TenByEight
 			
 			for (int i = 0; i < maxIterators; i++)
 			{
-				GleamIterator gI = new GleamIterator();
-				iterators.Add(gI);
+				iterators.Add(new GleamIterator());
 			}
 			
 			SwapLock = false;
@@ -421,7 +420,7 @@ namespace TenByEight
 		{
 			if(index >= 0)
 			{
-				timer += (float) dt;
+				timer += dt;
 				if(timer >= delay)
 				{
 					timer-=delay;

@@ -376,12 +376,10 @@ namespace TenByEightUI
 			// seconds (25 h) shows as "25:00:00".
 			TimeSpan t = TimeSpan.FromSeconds(seconds);
 
-			string answer = string.Format("{0:D2}:{1:D2}:{2:D2}", 
+			return string.Format("{0:D2}:{1:D2}:{2:D2}", 
 			                (int)t.TotalHours, 
 			                t.Minutes, 
 			                t.Seconds);
-				
-			return answer;
 			
 		}
 		

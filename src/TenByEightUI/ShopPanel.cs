@@ -257,8 +257,6 @@ namespace TenByEightUI
 				
 				ShopItem li = sender as ShopItem;
 				
-				TenByEight.ProfileSaveData profile = TenByEight.DataManager.LoadStats();
-				
 				if(points >= li.mascotItem.price)
 				{
 					// Re-tapping the equipped mascot reloads it silently, without the sound.

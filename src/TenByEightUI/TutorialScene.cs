@@ -295,73 +295,70 @@ namespace TenByEightUI
 		/// </summary>
 		public TutorialScene(int type)
 		{
-			List<Slide> pSlides = new List<Slide>();
+			slides = new List<Slide>();
 			
 			// Graphic -1 means no animation; Refresh then lets the header fill the frame, centred
 			// vertically.
-			pSlides.Add(new Slide("Welcome to Ten by Eight!","",-1));
+			slides.Add(new Slide("Welcome to Ten by Eight!","",-1));
 			
 			// First Section
-			pSlides.Add(new Slide("Moving tiles", "Touch a tile.", 0));
-			pSlides.Add(new Slide("Moving tiles", "You can push a tile up, down, left or right.", 0));
-			pSlides.Add(new Slide("Moving tiles", "You can swap two tiles -- though only if\none of the tiles ends up connected to two or more tiles of the same color." , 0));
+			slides.Add(new Slide("Moving tiles", "Touch a tile.", 0));
+			slides.Add(new Slide("Moving tiles", "You can push a tile up, down, left or right.", 0));
+			slides.Add(new Slide("Moving tiles", "You can swap two tiles -- though only if\none of the tiles ends up connected to two or more tiles of the same color." , 0));
 			
 			// Second Section
-			pSlides.Add(new Slide("Clearing tiles", "Touch a tile and drag a path over another tile of the same color.", 1));
-			pSlides.Add(new Slide("Clearing tiles", "You can clear groups of three or more\ntiles.", 1));
+			slides.Add(new Slide("Clearing tiles", "Touch a tile and drag a path over another tile of the same color.", 1));
+			slides.Add(new Slide("Clearing tiles", "You can clear groups of three or more\ntiles.", 1));
 			
 			// The third number is an index into Tutorial's graphic lists: 0 movingTiles up to 7
 			// zen, so it must stay below 8.
-			pSlides.Add(new Slide("Clearing tiles", "Don’t stop at three tiles! Try to build the\nlongest paths possible.", 2));
-			pSlides.Add(new Slide("Clearing tiles", "More tiles = more points. Points are what you want!" , 2));
+			slides.Add(new Slide("Clearing tiles", "Don’t stop at three tiles! Try to build the\nlongest paths possible.", 2));
+			slides.Add(new Slide("Clearing tiles", "More tiles = more points. Points are what you want!" , 2));
 			
 			// Third Section
 			
-			pSlides.Add(new Slide("Stars", "Stars are magical! Stars are also magical\nin this game.", 3));
-			pSlides.Add(new Slide("Stars", "Use a star to connect one group of three\nor more tiles to another group of three or more tiles.", 3));
-			pSlides.Add(new Slide("Stars", "Stars are wildcards: you can chain\ntogether multiple colors of tiles.", 3));
+			slides.Add(new Slide("Stars", "Stars are magical! Stars are also magical\nin this game.", 3));
+			slides.Add(new Slide("Stars", "Use a star to connect one group of three\nor more tiles to another group of three or more tiles.", 3));
+			slides.Add(new Slide("Stars", "Stars are wildcards: you can chain\ntogether multiple colors of tiles.", 3));
 			
-			pSlides.Add(new Slide("Advanced techniques", "Every star you clear in a path boosts the\npoints multiplier!", 3));
-			pSlides.Add(new Slide("Advanced techniques", "Clear paths that touch both the top and\nthe bottom of the board for a points\nmultiplier!", 3));
-			pSlides.Add(new Slide("Advanced techniques", "Clear paths that touch both the left and\nright of the board for a bigger points\nmultiplier!", 3));
-			pSlides.Add(new Slide("Advanced techniques", "Touch the top, bottom, left, and right, for a\nsuper points multiplier!" , 3));
+			slides.Add(new Slide("Advanced techniques", "Every star you clear in a path boosts the\npoints multiplier!", 3));
+			slides.Add(new Slide("Advanced techniques", "Clear paths that touch both the top and\nthe bottom of the board for a points\nmultiplier!", 3));
+			slides.Add(new Slide("Advanced techniques", "Clear paths that touch both the left and\nright of the board for a bigger points\nmultiplier!", 3));
+			slides.Add(new Slide("Advanced techniques", "Touch the top, bottom, left, and right, for a\nsuper points multiplier!" , 3));
 
-			pSlides.Add(new Slide("Secret techniques", "You might be able to make star tiles of\nyour own! Try to figure it out.", 3));
-			pSlides.Add(new Slide("Secret techniques", "Not to spoil anything, though there also\nmight be a way to clear all tiles of one\ncolor from the board.", 3));
-			pSlides.Add(new Slide("Secret techniques", "Also, there might be a million or so other\nsecret things you can do." , 3));
+			slides.Add(new Slide("Secret techniques", "You might be able to make star tiles of\nyour own! Try to figure it out.", 3));
+			slides.Add(new Slide("Secret techniques", "Not to spoil anything, though there also\nmight be a way to clear all tiles of one\ncolor from the board.", 3));
+			slides.Add(new Slide("Secret techniques", "Also, there might be a million or so other\nsecret things you can do." , 3));
 		
 			// Timed rules
 			
-			pSlides.Add(new Slide("Timed Mode", "Get as many points as you can in\nthree minutes!", 5));
-			pSlides.Add(new Slide("Timed Mode", "Don’t worry: the timer freezes while tiles\nare clearing." , 5));
+			slides.Add(new Slide("Timed Mode", "Get as many points as you can in\nthree minutes!", 5));
+			slides.Add(new Slide("Timed Mode", "Don’t worry: the timer freezes while tiles\nare clearing." , 5));
 		
 			// Zen rules
 			
-			pSlides.Add(new Slide("Zen Mode", "No pressure: relax and clear tiles at your\nown pace." , 7));
-			pSlides.Add(new Slide("Zen Mode", "See how many tiles you can clear in one\nmatch!" , 7));
+			slides.Add(new Slide("Zen Mode", "No pressure: relax and clear tiles at your\nown pace." , 7));
+			slides.Add(new Slide("Zen Mode", "See how many tiles you can clear in one\nmatch!" , 7));
 		
 			// Endless rules
 			
-			pSlides.Add(new Slide("Endless Mode", "Take your time; think carefully; clear long chains; get big points." , 6));
+			slides.Add(new Slide("Endless Mode", "Take your time; think carefully; clear long chains; get big points." , 6));
 			
 			// Endless slides switch to graphic 4 (stones) from here on, while the first Endless
 			// slide uses 6.
-			pSlides.Add(new Slide("Endless Mode", "Look out: Stone Tiles will show up from\ntime to time." , 4));
-			pSlides.Add(new Slide("Endless Mode", "If a Stone Tile touches the bottom of the\nscreen, it’s game over.", 4));
-			pSlides.Add(new Slide("Endless Mode", "To destroy a Stone Tile, surround it in a\nclosed path of tiles, and then clear the\ntiles." , 4));
+			slides.Add(new Slide("Endless Mode", "Look out: Stone Tiles will show up from\ntime to time." , 4));
+			slides.Add(new Slide("Endless Mode", "If a Stone Tile touches the bottom of the\nscreen, it’s game over.", 4));
+			slides.Add(new Slide("Endless Mode", "To destroy a Stone Tile, surround it in a\nclosed path of tiles, and then clear the\ntiles." , 4));
 			
 			// Slide order must stay fixed: the hard-coded ranges below are list indices, 26 slides
 			// numbered 0 to 25.
-			slides = pSlides;
 			InitializeWidget();
 		
 
 			tutorialType = type;
 			
-			// These locals shadow the fields of the same name; the fields are only set from them
-			// further down.
-			int minSlide = 0;
-			int maxSlide = slides.Count-1;
+			minSlide = 0;
+			maxSlide = slides.Count-1;
 			
 			// Ranges by index: basics 0-17, timed 18-19, zen 20-21, endless 22-25. Adding or
 			// removing a slide shifts every later range.
@@ -391,8 +388,6 @@ namespace TenByEightUI
 			}
 			
 			currentSlide = minSlide;
-			this.minSlide = minSlide;
-			this.maxSlide = maxSlide;
 
 			// Replaces the system fonts set in InitializeWidget, so label sizes here are the ones
 			// in effect.
