@@ -124,10 +124,10 @@ namespace TenByEight
 			
 			// Lifetime total from saved stats, or 0 when no stats exist. It is used to detect
 			// unlock thresholds.
-			ProfileSaveData zenStats = DataManager.LoadStats();
-			if (zenStats != null)
+			ProfileSaveData savedStats = DataManager.LoadStats();
+			if (savedStats != null)
 			{
-				previousTotalScore = zenStats.totalScore;
+				previousTotalScore = savedStats.totalScore;
 			}
 			else
 			{
