@@ -464,7 +464,7 @@ namespace TenByEight
 				return false;
 
 			// This temporarily swaps the two tiles in the list, tests for a match, then swaps them
-			// back at 356. Any early return between the two swaps would leave the board altered.
+			// back. Any early return between the two swaps would leave the board altered.
 			SwapTileIndices(a, b);
 			var swapAMatches = false;
 			var swapBMatches = false;
@@ -550,7 +550,7 @@ namespace TenByEight
 		{
 			foreach (Tile t in tiles)
 			{
-				//it's a pencil
+				//it's a star
 				if (t.Type == TileTypes.Star)
 				{
 					int enclosedType = EnclosedBySingleType(t);

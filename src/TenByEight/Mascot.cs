@@ -142,7 +142,7 @@ namespace TenByEight
 				return;
 			}
 
-			//If happy mood, restart anim.
+			//If very happy mood, restart anim.
 			if(mood == MascotMoods.VeryHappy)
 			{
 				frame = 0;

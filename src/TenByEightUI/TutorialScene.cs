@@ -364,7 +364,7 @@ namespace TenByEightUI
 			// removing a slide shifts every later range.
 			switch (type)
 			{
-				// Stone intro runs from 1 to the end, skipping only the welcome slide.
+				// The full tutorial runs from 1 to the end, skipping only the welcome slide.
 				case GameModes.FullTutorial:
 				minSlide = 1;
 				maxSlide = slides.Count-1;
