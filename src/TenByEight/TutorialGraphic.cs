@@ -44,8 +44,7 @@ namespace TenByEight
 			{
 				frameTime -= frameLength;
 				// Wraps back to the first frame after the last, so the animation loops.
-				if (++frame < frames.Count) {} 
-				else
+				if (++frame >= frames.Count)
 				{
 					frame = 0;
 				}

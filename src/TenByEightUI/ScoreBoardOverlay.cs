@@ -95,7 +95,7 @@ namespace TenByEightUI
 			this.TempScoreLabel.HorizontalAlignment = UI.HorizontalAlignment.Right;
 			// Alpha 0 makes the panel background fully transparent, so only the image and label
 			// show.
-			this.TempScorePanel.BackgroundColor = new UIColor(0.6000000238418579f, 0.6000000238418579f, 0.6000000238418579f, 0f);
+			this.TempScorePanel.BackgroundColor = new UIColor(0.6f, 0.6f, 0.6f, 0f);
 			// With Clip on, children drawn outside the panel bounds are cut off; the vertical
 			// layout places children well outside a 100 by 100 panel.
 			this.TempScorePanel.Clip = true;
@@ -109,7 +109,7 @@ namespace TenByEightUI
 			this.MultiplierLabel.TextTrimming = UI.TextTrimming.None;
 			this.MultiplierLabel.LineBreak = UI.LineBreak.Character;
 			this.MultiplierLabel.HorizontalAlignment = UI.HorizontalAlignment.Right;
-			this.MultiplierPanel.BackgroundColor = new UIColor(0.6000000238418579f, 0.6000000238418579f, 0.6000000238418579f, 0f);
+			this.MultiplierPanel.BackgroundColor = new UIColor(0.6f, 0.6f, 0.6f, 0f);
 			this.MultiplierPanel.Clip = true;
 			this.MultiplierPanel.AddChildLast(this.MultiplierBox);
 			this.MultiplierPanel.AddChildLast(this.MultiplierLabel);
