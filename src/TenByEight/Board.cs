@@ -129,7 +129,6 @@ namespace TenByEight
 			Name = "Board";
 			boardSize = new Vector2i(10, 8);
 			tilesOffset = new Vector2(12.0f, 12.0f);
-			mascotPrices = new List<uint> { 0, 0, 1000, 10000, 30000, 50000, 75000, 100000, 150000, 250000, 350000, 1000000, 1500000 };
 			tilesUntilLvlUp = 80;
 			dangerProbabilityIncrement = 0.01;
 			maxDangerProbability = 0.2;
@@ -172,6 +171,7 @@ namespace TenByEight
 
 			scoreBoard = new ScoreBoard();
 			AddChild(scoreBoard);
+			mascotPrices = scoreBoard.MascotPrices;
 
 			DisableBoard();
 		}

@@ -35,6 +35,7 @@ namespace TenByEight
 		private uint additionalTileValue;
 		
 		private List<uint> mascotPrices;
+		public List<uint> MascotPrices { get { return mascotPrices; } }
 		uint previousTotalScore;
 		
 		private int[] edgeTiles;
